@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class InteriorScript : MonoBehaviour {
+
+	public bool isPosToBuild;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	void OnTriggerStay(Collider col)
+	{
+		// Building is allowed only while touching the tagged IntAdd or FloorBase object. Any other
+		// collider blocks it.
+		if(col.gameObject != GameObject.FindGameObjectWithTag("IntAdd") && col.gameObject != GameObject.FindGameObjectWithTag("FloorBase"))
+		{
+
+		isPosToBuild = false;
+		}
+		else
+		{
+
+			isPosToBuild = true;
+		}
+
+	}
+
+}
