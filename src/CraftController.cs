@@ -77,10 +77,10 @@ public class CraftController : MonoBehaviour {
 	public void MakingButt(int id) {
 		if (make == false) {
 			Making (id);
-			// Crafting needs at least one NullItem slot; a full inventory blocks it even when
+			// Crafting needs at least one empty (None) slot; a full inventory blocks it even when
 			// materials exist.
 			for (int i = 0; i < inventory.Item.Count; i++) {
-				if (inventory.Item [i].itemType == Item.ItemType.NullItem) {
+				if (inventory.Item [i].itemType == Item.ItemType.None) {
 					isFulledSlots = false;
 					break;
 				} else {

@@ -269,11 +269,6 @@ public class InventoryController : MonoBehaviour {
 			if(Item[k].itemType == global::Item.ItemType.None)
 			{
 					Item [k] = item;
-				// Slot 6 holds the player's leather amount, whatever item lands there.
-				if (k == 6) {
-					Item [k].itemValue = (int)playTroller.leatherValue;
-
-				}
 
 
 				if (isAddItemFromEquip == true) {

@@ -1,0 +1,46 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs host lines as a player types them, on a fresh PlayerPrefs file unless one is given.</summary>
+public class Game
+{
+    public const string New = "send Menu NewGame\nwait 1";
+    public readonly string PrefsFile;
+    private readonly StringWriter output = new StringWriter();
+    private readonly Host host;
+
+    public Game(string prefsFile = null)
+    {
+        PrefsFile = prefsFile ?? Path.GetTempFileName();
+        if (prefsFile == null) File.Delete(PrefsFile);
+        host = new Host(output, PrefsFile);
+    }
+
+    /// <summary>Runs the lines and returns what they printed.</summary>
+    public string Run(string lines)
+    {
+        int start = output.GetStringBuilder().Length;
+        foreach (string line in lines.Split('\n')) host.Execute(line);
+        return output.ToString().Substring(start);
+    }
+
+    /// <summary>The value that one `get` prints.</summary>
+    public string Get(string objectAndMember)
+    {
+        return Run("get " + objectAndMember).Split('\n')[1].Trim();
+    }
+
+    public float Number(string objectAndMember)
+    {
+        return float.Parse(Get(objectAndMember), System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The lines of `show` for one element path, without the path.</summary>
+    public string Shown(string path)
+    {
+        return string.Join("\n", Run("show").Split('\n').Where(l => l.StartsWith(path + " ") || l.TrimEnd() == path).Select(l => l.Substring(path.Length).Trim()));
+    }
+}
