@@ -204,7 +204,7 @@ public static class Scenes
         if (index > 0) part.AddComponent<SavedObject>().objectID = index;
         part.AddComponent<Destroy>();
         part.AddComponent<MeshRenderer>().sharedMaterial = new Material(name.ToLowerInvariant());
-        AddBox(part, new Vector3(0, size.y / 2, 0), size, false, false);
+        AddBox(part, new Vector3(0, size.y / 2 - 0.1f, 0), size, false, false);
         if (index == 0)
         {
             part.AddComponent<Light>().enabled = false;
