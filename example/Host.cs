@@ -200,6 +200,11 @@ public class Host
 
     private void Print(object value)
     {
+        if (value is IDictionary dictionary)
+        {
+            foreach (DictionaryEntry entry in dictionary) output.WriteLine(entry.Key + ": " + Format(entry.Value));
+            return;
+        }
         if (value is IList list && !(value is string))
         {
             for (int i = 0; i < list.Count; i++) output.WriteLine("[" + i + "] " + Format(list[i]));

@@ -18,7 +18,10 @@ public static class Scenes
     {
         GameObject obj = new GameObject(name, ui);
         if (tag != null) obj.tag = tag;
-        if (parent != null) obj.transform.SetParent(parent.transform);
+        if (parent == null) return obj;
+        obj.transform.SetParent(parent.transform);
+        obj.transform.localPosition = Vector3.zero;
+        obj.transform.localRotation = Quaternion.identity;
         return obj;
     }
 

@@ -14,11 +14,11 @@ public class Door : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // The animator's Open parameter is set to the inverse of open, every frame.
+        // The animator's Open parameter follows open, every frame.
         if (open)
         {
-            anim.SetBool("Open", false);
+            anim.SetBool("Open", true);
         }
-        else { anim.SetBool("Open", true); }
+        else { anim.SetBool("Open", false); }
     }
 }

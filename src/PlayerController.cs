@@ -297,6 +297,7 @@ public class PlayerController: MonoBehaviour {
 
 		DragonTimer();
 
+		equipWeapon = equippedItems [0].item;
 		offHand = equippedItems [1].item;	
 		// Slot 7 is the ammo slot; its count is shown only while it holds at least one item.
 		if (equippedItems [7].item.itemValue>0) {

@@ -1,0 +1,118 @@
+using Xunit;
+
+public class HuntGatherTests
+{
+    private const string Slots = "UI/InventoryCanvas/Inventory/";
+    private const string Swing = "key O\nsend Player ShowAttack";
+
+    private static Game Armed(string recipeOrSlot)
+    {
+        Game game = new Game();
+        string take = recipeOrSlot.StartsWith("slot") ? recipeOrSlot : "slot3.0";
+        if (!recipeOrSlot.StartsWith("slot")) game.Run(Game.New + "\nsend Database MakingButt " + recipeOrSlot + "\nwait 1");
+        else game.Run(Game.New);
+        game.Run("key I\nclick " + take + "\nclick Weapon\nkey I");
+        return game;
+    }
+
+    private static int Amount(Game game, string slot)
+    {
+        game.Run("key I");
+        string shown = game.Shown(Slots + slot + "/Amount");
+        game.Run("key I");
+        return int.Parse(shown.Trim('"'));
+    }
+
+    [Fact]
+    public void J11_AxeFellsATreeInFourSwingsAndASpentTreeGoes()
+    {
+        Game game = Armed("slot2.0");
+        game.Run("go Trunk 2\n" + Swing);
+        Assert.Equal("25%", game.Shown("UI/ProgressBar/ProgressFill"));
+        game.Run(Swing + "\n" + Swing);
+        Assert.Equal("75%", game.Shown("UI/ProgressBar/ProgressFill"));
+        game.Run(Swing);
+        int wood = Amount(game, "slot0.1");
+        Assert.InRange(wood, 501, 504);
+        game.Run("go Trunk 2\n" + Swing + "\n" + Swing + "\n" + Swing + "\n" + Swing);
+        Assert.Contains("error: no active object Tree", game.Run("get Tree Transform.position"));
+
+        Game far = Armed("slot2.0");
+        far.Run("go Trunk 5\n" + Swing + "\ngo Ore 3\n" + Swing);
+        Assert.Equal("100", far.Get("Trunk ResourceController.resHealth"));
+        Assert.Equal("100", far.Get("Ore ResourceController.resHealth"));
+    }
+
+    [Fact]
+    public void J11_PickMinesStoneWithMetallOrMithril()
+    {
+        Game game = Armed("slot2.1");
+        game.Run("go Ore 3\n" + Swing + "\n" + Swing + "\n" + Swing + "\n" + Swing);
+        Assert.InRange(Amount(game, "slot0.2"), 501, 503);
+        Assert.InRange(Amount(game, "slot0.0"), 500, 502);
+        game.Run("go Mithril 3\n" + Swing + "\n" + Swing + "\n" + Swing + "\n" + Swing);
+        Assert.InRange(Amount(game, "slot1.0"), 500, 502);
+        Assert.Equal("1", game.Get("Mithril ResourceController.resCount"));
+    }
+
+    [Fact]
+    public void J12_MeleeReachDependsOnTheWeaponInHand()
+    {
+        Game sword = Armed("1");
+        sword.Run("go Deer 8\nsend Player ShowAttack");
+        Assert.Equal("100", sword.Get("Deer BeastController.currHp"));
+        sword.Run("go Deer 5\nsend Player ShowAttack");
+        Assert.Equal("50", sword.Get("Deer BeastController.currHp"));
+        sword.Run("send Player ShowAttack");
+        Assert.Equal("True", sword.Get("Deer BeastController.dead"));
+
+        Game spear = Armed("3");
+        spear.Run("go Wolf 6.5\nsend Player ShowAttack");
+        Assert.Equal("110", spear.Get("Wolf BeastController.currHp"));
+
+        Game axe = Armed("slot2.0");
+        axe.Run("go Deer 5\nsend Player ShowAttack");
+        Assert.Equal("100", axe.Get("Deer BeastController.currHp"));
+        axe.Run("go Deer 3.5\nsend Player ShowAttack");
+        Assert.Equal("75", axe.Get("Deer BeastController.currHp"));
+    }
+
+    [Fact]
+    public void J13_ArrowsFlyAndHitTheWolf()
+    {
+        Game game = Armed("0");
+        game.Run("send Database MakingButt 10\nwait 1\nkey I\nclick slot3.0\nclick Ammo\nkey I\ngo Wolf 10.5\nkey O");
+        Assert.Contains("Attack: True", game.Run("get Player Animator.parameters"));
+        game.Run("send Player CorouBowAttack\nwait 1.5");
+        Assert.Equal("90", game.Get("Wolf BeastController.currHp"));
+        Assert.Equal("\"19\"", game.Shown("UI/AmmoText"));
+
+        Game fire = Armed("0");
+        fire.Run("send Database MakingButt 12\nwait 1\nkey I\nclick slot3.0\nclick Ammo\nkey I\ngo Wolf 10.5\nkey O\nsend Player CorouBowAttack\nwait 1.5");
+        Assert.Equal("70", fire.Get("Wolf BeastController.currHp"));
+
+        Game empty = Armed("0");
+        empty.Run("go Wolf 10.5\nkey O");
+        Assert.DoesNotContain("Attack: True", empty.Run("get Player Animator.parameters"));
+    }
+
+    [Fact]
+    public void J15_SkinADeadBeastAndOpenTheDoor()
+    {
+        Game game = Armed("1");
+        game.Run("go Wolf 3\nkey E");
+        Assert.Equal("500", Amount(game, "slot0.3").ToString());
+        game.Run("go Deer 5\nsend Player ShowAttack\nsend Player ShowAttack\ngo Deer 3\nkey E");
+        Assert.InRange(Amount(game, "slot0.3"), 501, 503);
+        game.Run("key I");
+        string meat = game.Run("show");
+        game.Run("key I");
+        Assert.Contains(Slots + "slot3.0/Icon [raw meat]", meat);
+        Assert.Contains("error: no active object Deer", game.Run("get Deer Transform.position"));
+        game.Run("go DoorTrigger 2\nkey E");
+        Assert.Equal("True", game.Get("Door Door.open"));
+        Assert.Equal("Open: True", game.Get("Door Animator.parameters"));
+        game.Run("key E");
+        Assert.Equal("Open: False", game.Get("Door Animator.parameters"));
+    }
+}
