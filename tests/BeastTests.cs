@@ -1,0 +1,65 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BeastTests
+{
+    private static int Count(string name)
+    {
+        return Engine.SceneObjects.Count(o => o.name == name && o.activeInHierarchy);
+    }
+
+    [Fact]
+    public void J17_WolfRoarsThenChasesAndBitesDeerRunsSpawnerRefills()
+    {
+        Game game = new Game();
+        game.Run(Game.New + "\ngo Wolf 10.5");
+        Assert.Contains("Roar: True", game.Run("get Wolf Animator.parameters"));
+        Assert.Equal("0", game.Get("Wolf NavMeshAgent.speed"));
+        game.Run("go Wolf 8\nwait 4");
+        Assert.InRange(game.Number("Player PlayerController.currHp"), 84, 88);
+
+        game.Run("go Deer 15\nwait 0.5");
+        Assert.Contains("Run: True", game.Run("get Deer Animator.parameters"));
+        Assert.Equal("5", game.Get("Deer NavMeshAgent.speed"));
+        Assert.True(game.Number("Deer BeastController.distance") > 15);
+
+        game.Run("wait 2");
+        Assert.Equal("5", game.Get("Spawner SpawnController.beastCount"));
+    }
+
+    [Fact]
+    public void ArmourSoftensABite()
+    {
+        Game game = new Game();
+        game.Run(Game.New + "\nsend Database MakingButt 33\nwait 1\nkey I\nclick slot3.0\nclick Chest\nkey I\ngo Wolf 8\nwait 4");
+        Assert.Equal("\"Arm: 40\"", game.Shown("UI/ArmorText"));
+        Assert.InRange(game.Number("Player PlayerController.currHp"), 88, 92);
+    }
+
+    [Fact]
+    public void J18_DragonLandsBreathesFireDiesAndReturns()
+    {
+        Game game = new Game();
+        game.Run(Game.New + "\nsend Database MakingButt 1\nwait 1\nkey I\nclick slot3.0\nclick Weapon\nkey I\nwait 9");
+        Assert.Equal("True", game.Get("Dragon(Clone) NavMeshAgent.enabled"));
+        game.Run("go Dragon(Clone) 15\nwait 2.6");
+        GameObject fireball = Engine.SceneObjects.Single(o => o.name == "Fireball(Clone)");
+        Vector3 start = fireball.transform.position;
+        Assert.InRange(game.Number("Player PlayerController.currHp"), 70, 80);
+        game.Run("wait 1");
+        Assert.True(Vector3.Distance(start, fireball.transform.position) > 10);
+        game.Run("wait 6");
+        Assert.True(fireball == null);
+        game.Run("go Dragon(Clone) 4");
+        for (int i = 0; i < 6; i++) game.Run("send Player ShowAttack");
+        Assert.Equal("True", game.Get("Dragon(Clone) BeastController.dead"));
+        game.Run("wait 1");
+        Assert.Equal("\"next dragon at 00:08\"", game.Shown("UI/TimerText"));
+        game.Run("pause on\nwait 2\npause off\nwait 1");
+        Assert.Equal("\"next dragon at 00:05\"", game.Shown("UI/TimerText"));
+        game.Run("wait 6");
+        Assert.Equal("\"Kill the dragon\"", game.Shown("UI/TimerText"));
+        Assert.Equal(2, Count("Dragon(Clone)"));
+    }
+}
