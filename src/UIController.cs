@@ -154,7 +154,7 @@ public class UIController : MonoBehaviour {
         if (!Timer)
         {
             TimerImgObj.SetActive(true);
-            rewardedTimer.fillAmount = 1f;
+            TimerImg.fillAmount = 1f;
             Timer = true;
             for (int i = 0; i < 2; i++)
             {
