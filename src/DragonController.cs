@@ -28,9 +28,8 @@ public class DragonController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	anim = GetComponent<Animator> ();
-		// Starts by heading to points[1] while wayPointId is 0, so the first trigger hit moves on
-		// to index 1.
-		waypoint = points[1];
+		// Starts by heading to points[0], the waypoint that wayPointId 0 names.
+		waypoint = points[0];
 		dragonRotation = waypoint.position - transform.position;
 	}
 	
