@@ -21,6 +21,21 @@ public class CraftBuildTests
     }
 
     [Fact]
+    public void AFullInventoryCraftsNothing()
+    {
+        Game game = new Game();
+        game.Run(Game.New);
+        for (int i = 0; i < 4; i++) game.Run("send Database MakingButt 9\nwait 1");
+        game.Run("key I");
+        Assert.Equal("[torch]", game.Shown(Slots + "slot3.3/Icon"));
+        Assert.Equal("\"496\"", game.Shown(Slots + "slot0.1/Amount"));
+        game.Run("send Database MakingButt 9\nwait 0.2");
+        Assert.Equal("False", game.Get("Database CraftController.make"));
+        game.Run("wait 1");
+        Assert.Equal("\"496\"", game.Shown(Slots + "slot0.1/Amount"));
+    }
+
+    [Fact]
     public void J8_CookOnlyNearAPlacedBonfire()
     {
         Game game = new Game();
