@@ -26,6 +26,11 @@ public class BeastTests
 
         game.Run("wait 2");
         Assert.Equal("5", game.Get("Spawner SpawnController.beastCount"));
+        string spawner = game.Get("Spawner Transform.position");
+        game.Run("wait 0.1");
+        Assert.Equal(spawner, game.Get("Spawner Transform.position"));
+        game.Run("key C");
+        Assert.NotEqual(spawner, game.Get("Spawner Transform.position"));
     }
 
     [Fact]
