@@ -331,7 +331,7 @@ namespace UnityEngine
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (field.IsDefined(typeof(NonSerializedAttribute))) continue;
-                    if (!engineType && !field.IsPublic && !field.IsDefined(typeof(SerializeField))) continue;
+                    if (!engineType && !field.IsPublic) continue;
                     field.SetValue(to, CopyValue(field.GetValue(from), map));
                 }
             }
@@ -360,9 +360,6 @@ namespace UnityEngine
             return value;
         }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
 
     public static class Time
     {

@@ -34,18 +34,14 @@ namespace UnityEngine
         /// <summary>Takes effect at the frame's end.</summary>
         public static void Destroy(Object obj) { if (!(obj is null)) Engine.destroyQueue.Add(obj); }
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = Engine.Clone(source, source.transform.position, source.transform.rotation);
-            return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
+            return Engine.Clone(original, original.transform.position, original.transform.rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = Engine.Clone(source, position, rotation);
-            return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
+            return Engine.Clone(original, position, rotation);
         }
     }
 
@@ -56,8 +52,6 @@ namespace UnityEngine
         [NonSerialized] private bool active = true;
         [NonSerialized] private string tagName = "Untagged";
         public Transform transform;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
 

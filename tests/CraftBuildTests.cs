@@ -2,7 +2,6 @@ using Xunit;
 
 public class CraftBuildTests
 {
-    private const string Slots = "UI/InventoryCanvas/Inventory/";
     private const string PlaceBonfire = "key I\nclick slot2.3\nclick OffHand\nkey I\ngo Floor 2\nwait 0.1\nkey O";
 
     [Fact]
@@ -11,13 +10,13 @@ public class CraftBuildTests
         Game game = new Game();
         game.Run(Game.New + "\nkey I\nsend Database MakingButt 0\nwait 0.2");
         Assert.Equal("True", game.Get("Database CraftController.make"));
-        Assert.Equal("\"500\"", game.Shown(Slots + "slot0.1/Amount"));
+        Assert.Equal("\"500\"", game.Shown(Game.Slots + "slot0.1/Amount"));
         game.Run("wait 1");
-        Assert.Equal("[bow]", game.Shown(Slots + "slot3.0/Icon"));
-        Assert.Equal("\"490\"", game.Shown(Slots + "slot0.1/Amount"));
+        Assert.Equal("[bow]", game.Shown(Game.Slots + "slot3.0/Icon"));
+        Assert.Equal("\"490\"", game.Shown(Game.Slots + "slot0.1/Amount"));
         game.Run("click slot0.1\nclick Trash\nsend Database MakingButt 0\nwait 1");
         Assert.Equal("False", game.Get("Database CraftController.make"));
-        Assert.Equal("", game.Shown(Slots + "slot3.1/Icon"));
+        Assert.Equal("", game.Shown(Game.Slots + "slot3.1/Icon"));
     }
 
     [Fact]
@@ -27,12 +26,12 @@ public class CraftBuildTests
         game.Run(Game.New);
         for (int i = 0; i < 4; i++) game.Run("send Database MakingButt 9\nwait 1");
         game.Run("key I");
-        Assert.Equal("[torch]", game.Shown(Slots + "slot3.3/Icon"));
-        Assert.Equal("\"496\"", game.Shown(Slots + "slot0.1/Amount"));
+        Assert.Equal("[torch]", game.Shown(Game.Slots + "slot3.3/Icon"));
+        Assert.Equal("\"496\"", game.Shown(Game.Slots + "slot0.1/Amount"));
         game.Run("send Database MakingButt 9\nwait 0.2");
         Assert.Equal("False", game.Get("Database CraftController.make"));
         game.Run("wait 1");
-        Assert.Equal("\"496\"", game.Shown(Slots + "slot0.1/Amount"));
+        Assert.Equal("\"496\"", game.Shown(Game.Slots + "slot0.1/Amount"));
     }
 
     [Fact]
@@ -40,10 +39,10 @@ public class CraftBuildTests
     {
         Game game = new Game();
         game.Run(Game.New + "\nsend Database MakingMeat\nwait 1\nkey I");
-        Assert.Equal("[raw meat]", game.Shown(Slots + "slot1.2/Icon"));
+        Assert.Equal("[raw meat]", game.Shown(Game.Slots + "slot1.2/Icon"));
         game.Run("key I\n" + PlaceBonfire + "\ngo Bonfire(Clone) 1\nsend Database MakingMeat\nwait 1\nkey I");
-        Assert.Equal("[grilled meat]", game.Shown(Slots + "slot1.2/Icon"));
-        Assert.Equal("[raw meat]", game.Shown(Slots + "slot1.3/Icon"));
+        Assert.Equal("[grilled meat]", game.Shown(Game.Slots + "slot1.2/Icon"));
+        Assert.Equal("[raw meat]", game.Shown(Game.Slots + "slot1.3/Icon"));
     }
 
     [Fact]

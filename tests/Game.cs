@@ -8,6 +8,7 @@ using Xunit;
 public class Game
 {
     public const string New = "send Menu NewGame\nwait 1";
+    public const string Slots = "UI/InventoryCanvas/Inventory/";
     public readonly string PrefsFile;
     private readonly StringWriter output = new StringWriter();
     private readonly Host host;

@@ -2,23 +2,27 @@ using Xunit;
 
 public class HuntGatherTests
 {
-    private const string Slots = "UI/InventoryCanvas/Inventory/";
     private const string Swing = "key O\nsend Player ShowAttack";
 
-    private static Game Armed(string recipeOrSlot)
+    /// <summary>A new game with the item in the slot (after crafting the recipe, if one is given) on Weapon.</summary>
+    private static Game Armed(string slot, int recipe = -1)
     {
         Game game = new Game();
-        string take = recipeOrSlot.StartsWith("slot") ? recipeOrSlot : "slot3.0";
-        if (!recipeOrSlot.StartsWith("slot")) game.Run(Game.New + "\nsend Database MakingButt " + recipeOrSlot + "\nwait 1");
-        else game.Run(Game.New);
-        game.Run("key I\nclick " + take + "\nclick Weapon\nkey I");
+        game.Run(Game.New + (recipe < 0 ? "" : "\nsend Database MakingButt " + recipe + "\nwait 1"));
+        game.Run("key I\nclick " + slot + "\nclick Weapon\nkey I");
         return game;
+    }
+
+    /// <summary>Crafts the ammo recipe, puts it on Ammo and draws the bow at the wolf.</summary>
+    private static string AimWithAmmo(int recipe)
+    {
+        return "send Database MakingButt " + recipe + "\nwait 1\nkey I\nclick slot3.0\nclick Ammo\nkey I\ngo Wolf 10.5\nkey O";
     }
 
     private static int Amount(Game game, string slot)
     {
         game.Run("key I");
-        string shown = game.Shown(Slots + slot + "/Amount");
+        string shown = game.Shown(Game.Slots + slot + "/Amount");
         game.Run("key I");
         return int.Parse(shown.Trim('"'));
     }
@@ -58,7 +62,7 @@ public class HuntGatherTests
     [Fact]
     public void J12_MeleeReachDependsOnTheWeaponInHand()
     {
-        Game sword = Armed("1");
+        Game sword = Armed("slot3.0", 1);
         sword.Run("go Deer 8\nsend Player ShowAttack");
         Assert.Equal("100", sword.Get("Deer BeastController.currHp"));
         sword.Run("go Deer 5\nsend Player ShowAttack");
@@ -66,7 +70,7 @@ public class HuntGatherTests
         sword.Run("send Player ShowAttack");
         Assert.Equal("True", sword.Get("Deer BeastController.dead"));
 
-        Game spear = Armed("3");
+        Game spear = Armed("slot3.0", 3);
         spear.Run("go Wolf 6.5\nsend Player ShowAttack");
         Assert.Equal("110", spear.Get("Wolf BeastController.currHp"));
 
@@ -80,18 +84,18 @@ public class HuntGatherTests
     [Fact]
     public void J13_ArrowsFlyAndHitTheWolf()
     {
-        Game game = Armed("0");
-        game.Run("send Database MakingButt 10\nwait 1\nkey I\nclick slot3.0\nclick Ammo\nkey I\ngo Wolf 10.5\nkey O");
+        Game game = Armed("slot3.0", 0);
+        game.Run(AimWithAmmo(10));
         Assert.Contains("Attack: True", game.Run("get Player Animator.parameters"));
         game.Run("send Player CorouBowAttack\nwait 1.5");
         Assert.Equal("90", game.Get("Wolf BeastController.currHp"));
         Assert.Equal("\"19\"", game.Shown("UI/AmmoText"));
 
-        Game fire = Armed("0");
-        fire.Run("send Database MakingButt 12\nwait 1\nkey I\nclick slot3.0\nclick Ammo\nkey I\ngo Wolf 10.5\nkey O\nsend Player CorouBowAttack\nwait 1.5");
+        Game fire = Armed("slot3.0", 0);
+        fire.Run(AimWithAmmo(12) + "\nsend Player CorouBowAttack\nwait 1.5");
         Assert.Equal("70", fire.Get("Wolf BeastController.currHp"));
 
-        Game empty = Armed("0");
+        Game empty = Armed("slot3.0", 0);
         empty.Run("go Wolf 10.5\nkey O");
         Assert.DoesNotContain("Attack: True", empty.Run("get Player Animator.parameters"));
     }
@@ -99,7 +103,7 @@ public class HuntGatherTests
     [Fact]
     public void J15_SkinADeadBeastAndOpenTheDoor()
     {
-        Game game = Armed("1");
+        Game game = Armed("slot3.0", 1);
         game.Run("go Wolf 3\nkey E");
         Assert.Equal("500", Amount(game, "slot0.3").ToString());
         game.Run("go Deer 5\nsend Player ShowAttack\nsend Player ShowAttack\ngo Deer 3\nkey E");
@@ -107,7 +111,7 @@ public class HuntGatherTests
         game.Run("key I");
         string meat = game.Run("show");
         game.Run("key I");
-        Assert.Contains(Slots + "slot3.0/Icon [raw meat]", meat);
+        Assert.Contains(Game.Slots + "slot3.0/Icon [raw meat]", meat);
         Assert.Contains("error: no active object Deer", game.Run("get Deer Transform.position"));
         game.Run("go DoorTrigger 2\nkey E");
         Assert.Equal("True", game.Get("Door Door.open"));

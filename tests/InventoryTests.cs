@@ -2,18 +2,16 @@ using Xunit;
 
 public class InventoryTests
 {
-    private const string Slots = "UI/InventoryCanvas/Inventory/";
-
     [Fact]
     public void J3_MoveSwapAndLongPressDescription()
     {
         Game game = new Game();
         game.Run(Game.New + "\nkey I\nclick slot2.0\nclick slot3.3");
-        Assert.Equal("[axe]", game.Shown(Slots + "slot3.3/Icon"));
-        Assert.Equal("", game.Shown(Slots + "slot2.0/Icon"));
+        Assert.Equal("[axe]", game.Shown(Game.Slots + "slot3.3/Icon"));
+        Assert.Equal("", game.Shown(Game.Slots + "slot2.0/Icon"));
         game.Run("click slot3.3\nclick slot2.1");
-        Assert.Equal("[axe]", game.Shown(Slots + "slot2.1/Icon"));
-        Assert.Equal("[pick]", game.Shown(Slots + "slot3.3/Icon"));
+        Assert.Equal("[axe]", game.Shown(Game.Slots + "slot2.1/Icon"));
+        Assert.Equal("[pick]", game.Shown(Game.Slots + "slot3.3/Icon"));
         game.Run("hold slot0.1\nwait 1");
         Assert.Equal("\"Used in crafting\"", game.Shown("UI/FastInfo/Description"));
         game.Run("release slot0.1");
@@ -31,19 +29,19 @@ public class InventoryTests
         Assert.Equal("[torch]", game.Shown("UI/EquipCanvas/OffHand/Icon"));
         game.Run("send Database MakingButt 0\nwait 1\nclick slot2.0\nclick Weapon");
         Assert.Equal("[bow]", game.Shown("UI/EquipCanvas/Weapon/Icon"));
-        Assert.Equal("[axe]", game.Shown(Slots + "slot2.0/Icon"));
-        Assert.Equal("[torch]", game.Shown(Slots + "slot2.2/Icon"));
+        Assert.Equal("[axe]", game.Shown(Game.Slots + "slot2.0/Icon"));
+        Assert.Equal("[torch]", game.Shown(Game.Slots + "slot2.2/Icon"));
         Assert.Equal("", game.Shown("UI/EquipCanvas/OffHand/Icon"));
         game.Run("send Database MakingButt 28\nwait 1\nclick slot3.0\nclick Chest");
         Assert.Contains("\"Arm: 20\"", game.Run("show"));
         game.Run("click Weapon\nclick slot3.3");
-        Assert.Equal("[bow]", game.Shown(Slots + "slot3.0/Icon"));
+        Assert.Equal("[bow]", game.Shown(Game.Slots + "slot3.0/Icon"));
         Assert.Equal("", game.Shown("UI/EquipCanvas/Weapon/Icon"));
 
         Game refused = new Game();
         refused.Run(Game.New + "\nkey I\nclick slot2.1\nclick Chest");
         Assert.Equal("", refused.Shown("UI/EquipCanvas/Chest/Icon"));
-        Assert.Equal("[pick]", refused.Shown(Slots + "slot2.1/Icon"));
+        Assert.Equal("[pick]", refused.Shown(Game.Slots + "slot2.1/Icon"));
     }
 
     [Fact]
@@ -62,8 +60,8 @@ public class InventoryTests
         Game game = new Game();
         game.Run(Game.New + "\nwait 100\nkey I\nclick slot1.2\nclick Head");
         Assert.Equal("\"Food: 94\"", game.Shown("UI/FoodText"));
-        Assert.Equal("", game.Shown(Slots + "slot1.2/Icon"));
-        Assert.Equal("[raw meat]", game.Shown(Slots + "slot1.3/Icon"));
+        Assert.Equal("", game.Shown(Game.Slots + "slot1.2/Icon"));
+        Assert.Equal("[raw meat]", game.Shown(Game.Slots + "slot1.3/Icon"));
         Assert.Equal("", game.Shown("UI/EquipCanvas/Head/Icon"));
     }
 
@@ -72,14 +70,14 @@ public class InventoryTests
     {
         Game game = new Game();
         game.Run(Game.New + "\nkey I\nclick slot1.1\nclick Trash");
-        Assert.Equal("", game.Shown(Slots + "slot1.1/Icon"));
+        Assert.Equal("", game.Shown(Game.Slots + "slot1.1/Icon"));
         game.Run("click slot2.0\nclick Trash");
-        Assert.Equal("[axe]", game.Shown(Slots + "slot2.0/Icon"));
+        Assert.Equal("[axe]", game.Shown(Game.Slots + "slot2.0/Icon"));
 
         Game torch = new Game();
         torch.Run(Game.New + "\nkey I\nclick slot2.2\nclick OffHand\nclick OffHand\nclick Trash");
         Assert.Equal("", torch.Shown("UI/EquipCanvas/OffHand/Icon"));
-        Assert.Equal("", torch.Shown(Slots + "slot2.2/Icon"));
+        Assert.Equal("", torch.Shown(Game.Slots + "slot2.2/Icon"));
         Assert.Equal("0", torch.Get("OffHand EquipController.item").Split(' ')[^1]);
     }
 }

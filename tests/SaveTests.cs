@@ -3,8 +3,6 @@ using Xunit;
 
 public class SaveTests
 {
-    private const string Slots = "UI/InventoryCanvas/Inventory/";
-
     private static string Inventory(Game game)
     {
         game.Run("key I");
@@ -22,7 +20,7 @@ public class SaveTests
         game.Run("go Floor 2\nwait 0.1\nkey O\ngo Trunk 3");
         string position = game.Get("Player Transform.position");
         string saved = Inventory(game);
-        Assert.Contains(Slots + "slot0.0/Amount \"480\"", saved);
+        Assert.Contains(Game.Slots + "slot0.0/Amount \"480\"", saved);
         game.Run("send UI SavePress\nsend UI MenuPress\nwait 1");
         Assert.Equal("True", game.Get("Continue Button.interactable"));
         game.Run("send Menu LoadGame\nwait 1");
@@ -45,7 +43,7 @@ public class SaveTests
         Assert.Equal("axe 1", restarted.Get("Weapon EquipController.item"));
 
         restarted.Run("send UI MenuPress\nwait 1\nsend Menu NewGame\nwait 1");
-        Assert.Contains(Slots + "slot2.0/Icon [axe]", Inventory(restarted));
+        Assert.Contains(Game.Slots + "slot2.0/Icon [axe]", Inventory(restarted));
         Assert.Contains("error", restarted.Run("get Base(Clone) Transform.position"));
     }
 }

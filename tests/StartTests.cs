@@ -23,12 +23,12 @@ public class StartTests
         string[] stacks = { "metall", "wood", "stone", "leather", "mithril", "dragon fire" };
         for (int k = 0; k < 6; k++)
         {
-            string slot = "UI/InventoryCanvas/Inventory/slot" + k / 4 + "." + k % 4;
+            string slot = Game.Slots + "slot" + k / 4 + "." + k % 4;
             Assert.Contains(slot + "/Icon [" + stacks[k] + "]", shown);
             Assert.Contains(slot + "/Amount \"500\"", shown);
         }
         string[] singles = { "1.2/Icon [raw meat]", "1.3/Icon [raw meat]", "2.0/Icon [axe]", "2.1/Icon [pick]", "2.2/Icon [torch]", "2.3/Icon [bonfire]" };
-        foreach (string single in singles) Assert.Contains("UI/InventoryCanvas/Inventory/slot" + single, shown);
+        foreach (string single in singles) Assert.Contains(Game.Slots + "slot" + single, shown);
         foreach (string hud in new[] { "HP: 100", "Food: 99", "Cold: 0", "Arm: 0", "Kill the dragon" })
             Assert.Contains("\"" + hud + "\"", shown);
         Assert.Equal("300", game.Get("Dragon(Clone) BeastController.currHp"));
