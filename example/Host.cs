@@ -82,7 +82,7 @@ public class Host
                 break;
             case "get":
                 Need(words, 3);
-                Get(Find(words[1]), words[2]);
+                Get(Find(words[1], true), words[2]);
                 break;
             case "pause":
                 Need(words, 2);
@@ -113,11 +113,14 @@ public class Host
         return f;
     }
 
-    /// <summary>The first active scene object of that name, in creation order.</summary>
-    private static GameObject Find(string name)
+    /// <summary>The first active scene object of that name, in creation order; else, when asked, an inactive one.</summary>
+    private static GameObject Find(string name, bool orInactive = false)
     {
         foreach (GameObject obj in Engine.SceneObjects)
             if (obj.name == name && obj.activeInHierarchy) return obj;
+        if (orInactive)
+            foreach (GameObject obj in Engine.SceneObjects)
+                if (obj.name == name) return obj;
         throw new HostError("no active object " + name);
     }
 

@@ -163,7 +163,7 @@ public static class Scenes
             MakeBuilding("Cupboard", 10, new Vector3(1, 2, 0.5f)),
             MakeBuilding("Couch", 11, new Vector3(2, 0.8f, 0.8f)),
         };
-        Make("Flames", p.buildings[0]);
+        Make("Flames", p.buildings[0], false, "Campfire");
         // Snap points, placed for a base lying as BuildingMode turns it (LookRotation of the floor's normal).
         GameObject basePart = p.buildings[1];
         SnapPoint(basePart, "BasePoint", "Base", new Vector3(0, -2, 0.5f), true);
@@ -203,14 +203,14 @@ public static class Scenes
 
     private static GameObject MakeBuilding(string name, int index, Vector3 size)
     {
-        GameObject part = Make(name, null, false, index == 0 ? "Campfire" : "Building");
-        if (index > 0) part.AddComponent<SavedObject>().objectID = index;
+        GameObject part = Make(name, null, false, "Building");
+        part.AddComponent<SavedObject>().objectID = index;
         part.AddComponent<Destroy>();
         part.AddComponent<MeshRenderer>().sharedMaterial = new Material(name.ToLowerInvariant());
         AddBox(part, new Vector3(0, size.y / 2 - 0.1f, 0), size, false, false);
         if (index == 0)
         {
-            part.AddComponent<Light>().enabled = false;
+            part.AddComponent<Light>();
             part.AddComponent<AudioSource>().clip = new AudioClip("fire", 4);
         }
         return part;
@@ -329,13 +329,13 @@ public static class Scenes
         }
         GameObject inventoryBack = Make("InventoryBack", ui, true);
         Canvas backLayer = AddCanvas(inventoryBack, false);
-        string[] tabNames = { "EquipTab", "CraftTab", "BuildTab" };
+        // Layer 0 is the equip canvas itself; the craft and build tabs are layers 1 and 2.
+        GameObject[] tabs = { equipCanvas, Make("CraftTab", ui, true).Inactive(), Make("BuildTab", ui, true).Inactive() };
         string[] buttonNames = { "EquipButton", "CraftButton", "BuildButton" };
-        GameObject[] tabs = new GameObject[3], buttons = new GameObject[3];
+        GameObject[] buttons = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            tabs[i] = Make(tabNames[i], ui, true).Inactive();
-            AddText(Make("Title", tabs[i], true), tabNames[i].Replace("Tab", ""));
+            if (i > 0) AddText(Make("Title", tabs[i], true), tabs[i].name.Replace("Tab", ""));
             buttons[i] = Make(buttonNames[i], inventoryBack, true);
             AddImage(buttons[i]);
             ((RectTransform)buttons[i].transform).sizeDelta = new Vector2(65, 55);
@@ -424,6 +424,7 @@ public static class Scenes
         uiController.Map = new[] { mapImage };
         uiController.bagLayer = bagCanvas;
         pausePanel.AddComponent<TimeScale>().UITroller = uiController;
+        likePanel.AddComponent<TimeScale>().UITroller = uiController;
 
         InventoryController inventoryController = inventory.AddComponent<InventoryController>();
         inventoryController.slots = prefabs.slot;

@@ -177,8 +177,8 @@ public class PlayerController: MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Clearing DragonDie to 0 marks a live dragon, so a restart does not spawn a second one
-	/// through the first branch in Start.
+	/// Clearing DragonDie to 0 marks a live dragon, so the next start spawns it again through
+	/// the first branch in Start.
 	/// </summary>
 	private void SpawnDragon(){
 		Instantiate (dragonPre, dragonParent.position, Quaternion.identity);
@@ -231,9 +231,9 @@ public class PlayerController: MonoBehaviour {
 	void Start () {
 		GetUserTime();
 		// A dragon is spawned when none has been recorded yet or when the last one is marked alive
-		// (1). It is also spawned when more than timerTime seconds have passed since the saved
-		// time.
-		if (PlayerPrefs.GetInt("DragonDie") == 1 || !(PlayerPrefs.HasKey("DragonDie"))) {
+		// (0), since dragons are not saved. It is also spawned when more than timerTime seconds
+		// have passed since the saved time.
+		if (PlayerPrefs.GetInt("DragonDie") == 0 || !(PlayerPrefs.HasKey("DragonDie"))) {
 			timerText.text = "Kill the dragon";
 			SpawnDragon ();
 
@@ -247,6 +247,7 @@ public class PlayerController: MonoBehaviour {
 			Debug.Log ("startTimer");
 			starttime = timerTime - difTime;
 			timerActive = true;
+			dragonDie = true;
 		}
 		
 		troller = GameObject.FindGameObjectWithTag ("Inventory").GetComponent<InventoryController>();
@@ -280,6 +281,7 @@ public class PlayerController: MonoBehaviour {
 
 			}
 			LoadInventory ();
+			TakeBuildingEvent ();
 			Vector3 playerPos = new Vector3 (PlayerPrefs.GetFloat ("playerPos.x"), PlayerPrefs.GetFloat ("playerPos.y"), PlayerPrefs.GetFloat ("playerPos.z"));		
 			transform.position = playerPos;
 		}
@@ -369,7 +371,7 @@ public class PlayerController: MonoBehaviour {
 			DeadAnim.SetBool ("Dead", true);
 			HandDeadAnim.SetBool ("Dead", true);
 			currHp = 0;
-			// resTime only advances while res is true, and ShowAttack sets res. After 0.5 s of
+			// resTime only advances while res is true, which a finished revive ad sets. After 0.5 s of
 			// that, the player revives with 100 HP.
 			if (res) {
 				resTime += Time.deltaTime;
@@ -807,7 +809,6 @@ public class PlayerController: MonoBehaviour {
 				print (distance);
 				if (distance < 3) {
 					Debug.Log ("yep");
-					res = true;
 					playerHands.PlayOneShot (handsAudio [1]);
 
 					progressBarDelay = 0;
@@ -834,8 +835,6 @@ public class PlayerController: MonoBehaviour {
 							Destroy (hit.collider.gameObject.transform.parent.gameObject);
 						}  						
 					}
-				} else {
-					res = false;
 				}
 
 			}
@@ -845,7 +844,6 @@ public class PlayerController: MonoBehaviour {
 
 				print (distance);
 				if (distance < 5) {
-					res = true;
 					Debug.Log ("HereOre");
 					playerHands.PlayOneShot (handsAudio [0]);
 
@@ -880,7 +878,6 @@ public class PlayerController: MonoBehaviour {
 
 				print (distance);
 				if (distance < 5) {
-					res = true;
 					playerHands.PlayOneShot (handsAudio [0]);
 
 					progressBarDelay = 0;

@@ -61,10 +61,16 @@ public class BeastTests
         Assert.Equal("True", game.Get("Dragon(Clone) BeastController.dead"));
         game.Run("wait 1");
         Assert.Equal("\"next dragon at 00:08\"", game.Shown("UI/TimerText"));
+        // Continue runs the killed dragon's countdown again; dragons are not saved.
+        game.Run("send UI SavePress\nsend UI MenuPress\nwait 1\nsend Menu LoadGame\nwait 1.5");
+        Assert.Equal("\"next dragon at 00:08\"", game.Shown("UI/TimerText"));
         game.Run("pause on\nwait 2\npause off\nwait 1");
         Assert.Equal("\"next dragon at 00:05\"", game.Shown("UI/TimerText"));
         game.Run("wait 6");
         Assert.Equal("\"Kill the dragon\"", game.Shown("UI/TimerText"));
-        Assert.Equal(2, Count("Dragon(Clone)"));
+        Assert.Equal("300", game.Get("Dragon(Clone) BeastController.currHp"));
+        // A live dragon comes back at once.
+        game.Run("send UI MenuPress\nwait 1\nsend Menu NewGame\nwait 1");
+        Assert.Equal(1, Count("Dragon(Clone)"));
     }
 }

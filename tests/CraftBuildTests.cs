@@ -38,9 +38,10 @@ public class CraftBuildTests
     public void J8_CookOnlyNearAPlacedBonfire()
     {
         Game game = new Game();
-        game.Run(Game.New + "\nsend Database MakingMeat\nwait 1\nkey I");
+        // The bonfire's preview, held in OffHand, is no fire yet.
+        game.Run(Game.New + "\nkey I\nclick slot2.3\nclick OffHand\nkey I\ngo Floor 2\nwait 0.1\nsend Database MakingMeat\nwait 1\nkey I");
         Assert.Equal("[raw meat]", game.Shown(Game.Slots + "slot1.2/Icon"));
-        game.Run("key I\n" + PlaceBonfire + "\ngo Bonfire(Clone) 1\nsend Database MakingMeat\nwait 1\nkey I");
+        game.Run("key I\nkey O\ngo Bonfire(Clone) 1\nsend Database MakingMeat\nwait 1\nkey I");
         Assert.Equal("[grilled meat]", game.Shown(Game.Slots + "slot1.2/Icon"));
         Assert.Equal("[raw meat]", game.Shown(Game.Slots + "slot1.3/Icon"));
     }

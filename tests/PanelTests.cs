@@ -16,11 +16,16 @@ public class PanelTests
         Game game = new Game();
         game.Run(Game.New + "\nkey I");
         Assert.Equal("[axe]", game.Shown("UI/InventoryCanvas/Inventory/slot2.0/Icon"));
-        game.Run("key I");
-        Assert.DoesNotContain("UI/InventoryCanvas", game.Run("show"));
         game.Run("send UI ChangeBtnLayer 1");
         Assert.Equal("\"Craft\"", game.Shown("UI/CraftTab/Title"));
+        Assert.DoesNotContain("UI/EquipCanvas", game.Run("show"));
         Assert.Equal("(75.00, 63.00)", game.Get("CraftButton RectTransform.sizeDelta"));
+        game.Run("send UI ChangeBtnLayer 0");
+        Assert.Contains("UI/EquipCanvas/Weapon", game.Run("show"));
+        game.Run("key I");
+        string closed = game.Run("show");
+        Assert.DoesNotContain("UI/InventoryCanvas", closed);
+        Assert.DoesNotContain("UI/EquipCanvas", closed);
         game.Run("send UI MapButt");
         Assert.Contains("UI/Map/MapImage", game.Run("show"));
         game.Run("send UI MapButt");
@@ -68,10 +73,16 @@ public class PanelTests
         game.Run("wait 180");
         Assert.Equal("True", game.Get("Shade Image.enabled"));
         Assert.Equal("Res: True", game.Get("LikePanel Animator.parameters"));
+        game.Run("send LikePanel TimeScaleEvent");
+        float food = game.Number("Player PlayerController.currHungry");
+        game.Run("wait 5");
+        Assert.Equal(food, game.Number("Player PlayerController.currHungry"));
         items = Items();
         Assert.Contains("OpenURL https://www.example.com/like-winter-survival", game.Run("send UI LikeUs 1"));
         Assert.Equal(30, Items() - items);
         Assert.Equal("False", game.Get("Shade Image.enabled"));
+        game.Run("wait 1");
+        Assert.True(game.Number("Player PlayerController.currHungry") < food);
         game.Run("send UI MenuPress\nwait 1\nsend Menu NewGame\nwait 1");
         Assert.Equal("False", game.Get("Shade Image.enabled"));
 

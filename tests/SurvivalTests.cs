@@ -40,7 +40,8 @@ public class SurvivalTests
     public void J10_DeathAdReviveAndBackToTheMenu()
     {
         Game game = new Game();
-        game.Run(Game.New + "\nwait 230");
+        // A swing at a tree does not revive a later death.
+        game.Run(Game.New + "\nkey I\nclick slot2.0\nclick Weapon\nkey I\ngo Trunk 2\nkey O\nsend Player ShowAttack\nwait 232");
         Assert.Equal("\"HP: 0\"", game.Shown("UI/HpText"));
         Assert.Equal("True", game.Get("Shade Image.enabled"));
         game.Run("send UI ResNo 1\nwait 1");
