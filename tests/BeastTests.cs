@@ -45,8 +45,8 @@ public class BeastTests
     [Fact]
     public void J18_DragonLandsBreathesFireDiesAndReturns()
     {
-        Game game = new Game();
-        game.Run(Game.New + "\nsend Database MakingButt 1\nwait 1\nkey I\nclick slot3.0\nclick Weapon\nkey I\nwait 9");
+        Game game = Game.Armed("slot3.0", 1);
+        game.Run("wait 9");
         Assert.Equal("True", game.Get("Dragon(Clone) NavMeshAgent.enabled"));
         game.Run("go Dragon(Clone) 15\nwait 2.6");
         GameObject fireball = Engine.SceneObjects.Single(o => o.name == "Fireball(Clone)");

@@ -20,6 +20,15 @@ public class Game
         host = new Host(output, PrefsFile);
     }
 
+    /// <summary>A new game with the item in the slot (after crafting the recipe, if one is given) on Weapon.</summary>
+    public static Game Armed(string slot, int recipe = -1)
+    {
+        Game game = new Game();
+        game.Run(Game.New + (recipe < 0 ? "" : "\nsend Database MakingButt " + recipe + "\nwait 1"));
+        game.Run("key I\nclick " + slot + "\nclick Weapon\nkey I");
+        return game;
+    }
+
     /// <summary>Runs the lines and returns what they printed.</summary>
     public string Run(string lines)
     {

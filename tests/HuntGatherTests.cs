@@ -4,15 +4,6 @@ public class HuntGatherTests
 {
     private const string Swing = "key O\nsend Player ShowAttack";
 
-    /// <summary>A new game with the item in the slot (after crafting the recipe, if one is given) on Weapon.</summary>
-    private static Game Armed(string slot, int recipe = -1)
-    {
-        Game game = new Game();
-        game.Run(Game.New + (recipe < 0 ? "" : "\nsend Database MakingButt " + recipe + "\nwait 1"));
-        game.Run("key I\nclick " + slot + "\nclick Weapon\nkey I");
-        return game;
-    }
-
     /// <summary>Crafts the ammo recipe, puts it on Ammo and draws the bow at the wolf.</summary>
     private static string AimWithAmmo(int recipe)
     {
@@ -30,7 +21,7 @@ public class HuntGatherTests
     [Fact]
     public void J11_AxeFellsATreeInFourSwingsAndASpentTreeGoes()
     {
-        Game game = Armed("slot2.0");
+        Game game = Game.Armed("slot2.0");
         game.Run("go Trunk 2\n" + Swing);
         Assert.Equal("25%", game.Shown("UI/ProgressBar/ProgressFill"));
         game.Run(Swing + "\n" + Swing);
@@ -41,7 +32,7 @@ public class HuntGatherTests
         game.Run("go Trunk 2\n" + Swing + "\n" + Swing + "\n" + Swing + "\n" + Swing);
         Assert.Contains("error: no active object Tree", game.Run("get Tree Transform.position"));
 
-        Game far = Armed("slot2.0");
+        Game far = Game.Armed("slot2.0");
         far.Run("go Trunk 5\n" + Swing + "\ngo Ore 3\n" + Swing);
         Assert.Equal("100", far.Get("Trunk ResourceController.resHealth"));
         Assert.Equal("100", far.Get("Ore ResourceController.resHealth"));
@@ -50,7 +41,7 @@ public class HuntGatherTests
     [Fact]
     public void J11_PickMinesStoneWithMetallOrMithril()
     {
-        Game game = Armed("slot2.1");
+        Game game = Game.Armed("slot2.1");
         game.Run("go Ore 3\n" + Swing + "\n" + Swing + "\n" + Swing + "\n" + Swing);
         Assert.InRange(Amount(game, "slot0.2"), 501, 503);
         Assert.InRange(Amount(game, "slot0.0"), 500, 502);
@@ -62,7 +53,7 @@ public class HuntGatherTests
     [Fact]
     public void J12_MeleeReachDependsOnTheWeaponInHand()
     {
-        Game sword = Armed("slot3.0", 1);
+        Game sword = Game.Armed("slot3.0", 1);
         sword.Run("go Deer 8\nsend Player ShowAttack");
         Assert.Equal("100", sword.Get("Deer BeastController.currHp"));
         sword.Run("go Deer 5\nsend Player ShowAttack");
@@ -70,11 +61,11 @@ public class HuntGatherTests
         sword.Run("send Player ShowAttack");
         Assert.Equal("True", sword.Get("Deer BeastController.dead"));
 
-        Game spear = Armed("slot3.0", 3);
+        Game spear = Game.Armed("slot3.0", 3);
         spear.Run("go Wolf 6.5\nsend Player ShowAttack");
         Assert.Equal("110", spear.Get("Wolf BeastController.currHp"));
 
-        Game axe = Armed("slot2.0");
+        Game axe = Game.Armed("slot2.0");
         axe.Run("go Deer 5\nsend Player ShowAttack");
         Assert.Equal("100", axe.Get("Deer BeastController.currHp"));
         axe.Run("go Deer 3.5\nsend Player ShowAttack");
@@ -84,18 +75,18 @@ public class HuntGatherTests
     [Fact]
     public void J13_ArrowsFlyAndHitTheWolf()
     {
-        Game game = Armed("slot3.0", 0);
+        Game game = Game.Armed("slot3.0", 0);
         game.Run(AimWithAmmo(10));
         Assert.Contains("Attack: True", game.Run("get Player Animator.parameters"));
         game.Run("send Player CorouBowAttack\nwait 1.5");
         Assert.Equal("90", game.Get("Wolf BeastController.currHp"));
         Assert.Equal("\"19\"", game.Shown("UI/AmmoText"));
 
-        Game fire = Armed("slot3.0", 0);
+        Game fire = Game.Armed("slot3.0", 0);
         fire.Run(AimWithAmmo(12) + "\nsend Player CorouBowAttack\nwait 1.5");
         Assert.Equal("70", fire.Get("Wolf BeastController.currHp"));
 
-        Game empty = Armed("slot3.0", 0);
+        Game empty = Game.Armed("slot3.0", 0);
         empty.Run("go Wolf 10.5\nkey O");
         Assert.DoesNotContain("Attack: True", empty.Run("get Player Animator.parameters"));
     }
@@ -103,7 +94,7 @@ public class HuntGatherTests
     [Fact]
     public void J15_SkinADeadBeastAndOpenTheDoor()
     {
-        Game game = Armed("slot3.0", 1);
+        Game game = Game.Armed("slot3.0", 1);
         game.Run("go Wolf 3\nkey E");
         Assert.Equal("500", Amount(game, "slot0.3").ToString());
         game.Run("go Deer 5\nsend Player ShowAttack\nsend Player ShowAttack\ngo Deer 3\nkey E");

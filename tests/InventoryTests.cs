@@ -47,8 +47,7 @@ public class InventoryTests
     [Fact]
     public void J4_ClosingTheInventoryShowsTheWeaponsHand()
     {
-        Game game = new Game();
-        game.Run(Game.New + "\nkey I\nclick slot2.0\nclick Weapon\nkey I");
+        Game game = Game.Armed("slot2.0");
         Assert.Equal("False", game.Get("AxeMesh MeshRenderer.enabled"));
         game.Run("wait 1");
         Assert.Equal("True", game.Get("AxeMesh MeshRenderer.enabled"));

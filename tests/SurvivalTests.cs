@@ -39,9 +39,9 @@ public class SurvivalTests
     [Fact]
     public void J10_DeathAdReviveAndBackToTheMenu()
     {
-        Game game = new Game();
         // A swing at a tree does not revive a later death.
-        game.Run(Game.New + "\nkey I\nclick slot2.0\nclick Weapon\nkey I\ngo Trunk 2\nkey O\nsend Player ShowAttack\nwait 232");
+        Game game = Game.Armed("slot2.0");
+        game.Run("go Trunk 2\nkey O\nsend Player ShowAttack\nwait 232");
         Assert.Equal("\"HP: 0\"", game.Shown("UI/HpText"));
         Assert.Equal("True", game.Get("Shade Image.enabled"));
         game.Run("send UI ResNo 1\nwait 1");
