@@ -317,7 +317,7 @@ public static class Scenes
         GameObject inventory = Make("Inventory", inventoryCanvas, true, "Inventory");
         GameObject trash = Make("Trash", inventoryCanvas, true);
         AddImage(trash);
-        GameObject equipCanvas = Make("EquipCanvas", ui, true);
+        GameObject equipCanvas = Make("EquipCanvas", inventoryCanvas, true);
         Canvas equipLayer = AddCanvas(equipCanvas, false);
         string[] equipNames = { "Weapon", "OffHand", "Chest", "Legs", "Arms", "Shoes", "Head", "Ammo" };
         GameObject[] equipSlots = new GameObject[equipNames.Length];

@@ -25,22 +25,22 @@ public class InventoryTests
     {
         Game game = new Game();
         game.Run(Game.New + "\nkey I\nclick slot2.0\nclick Weapon\nclick slot2.2\nclick OffHand");
-        Assert.Equal("[axe]", game.Shown("UI/EquipCanvas/Weapon/Icon"));
-        Assert.Equal("[torch]", game.Shown("UI/EquipCanvas/OffHand/Icon"));
+        Assert.Equal("[axe]", game.Shown("UI/InventoryCanvas/EquipCanvas/Weapon/Icon"));
+        Assert.Equal("[torch]", game.Shown("UI/InventoryCanvas/EquipCanvas/OffHand/Icon"));
         game.Run("send Database MakingButt 0\nwait 1\nclick slot2.0\nclick Weapon");
-        Assert.Equal("[bow]", game.Shown("UI/EquipCanvas/Weapon/Icon"));
+        Assert.Equal("[bow]", game.Shown("UI/InventoryCanvas/EquipCanvas/Weapon/Icon"));
         Assert.Equal("[axe]", game.Shown(Game.Slots + "slot2.0/Icon"));
         Assert.Equal("[torch]", game.Shown(Game.Slots + "slot2.2/Icon"));
-        Assert.Equal("", game.Shown("UI/EquipCanvas/OffHand/Icon"));
+        Assert.Equal("", game.Shown("UI/InventoryCanvas/EquipCanvas/OffHand/Icon"));
         game.Run("send Database MakingButt 28\nwait 1\nclick slot3.0\nclick Chest");
         Assert.Contains("\"Arm: 20\"", game.Run("show"));
         game.Run("click Weapon\nclick slot3.3");
         Assert.Equal("[bow]", game.Shown(Game.Slots + "slot3.0/Icon"));
-        Assert.Equal("", game.Shown("UI/EquipCanvas/Weapon/Icon"));
+        Assert.Equal("", game.Shown("UI/InventoryCanvas/EquipCanvas/Weapon/Icon"));
 
         Game refused = new Game();
         refused.Run(Game.New + "\nkey I\nclick slot2.1\nclick Chest");
-        Assert.Equal("", refused.Shown("UI/EquipCanvas/Chest/Icon"));
+        Assert.Equal("", refused.Shown("UI/InventoryCanvas/EquipCanvas/Chest/Icon"));
         Assert.Equal("[pick]", refused.Shown(Game.Slots + "slot2.1/Icon"));
     }
 
@@ -61,7 +61,7 @@ public class InventoryTests
         Assert.Equal("\"Food: 94\"", game.Shown("UI/FoodText"));
         Assert.Equal("", game.Shown(Game.Slots + "slot1.2/Icon"));
         Assert.Equal("[raw meat]", game.Shown(Game.Slots + "slot1.3/Icon"));
-        Assert.Equal("", game.Shown("UI/EquipCanvas/Head/Icon"));
+        Assert.Equal("", game.Shown("UI/InventoryCanvas/EquipCanvas/Head/Icon"));
     }
 
     [Fact]
@@ -75,7 +75,7 @@ public class InventoryTests
 
         Game torch = new Game();
         torch.Run(Game.New + "\nkey I\nclick slot2.2\nclick OffHand\nclick OffHand\nclick Trash");
-        Assert.Equal("", torch.Shown("UI/EquipCanvas/OffHand/Icon"));
+        Assert.Equal("", torch.Shown("UI/InventoryCanvas/EquipCanvas/OffHand/Icon"));
         Assert.Equal("", torch.Shown(Game.Slots + "slot2.2/Icon"));
         Assert.Equal("0", torch.Get("OffHand EquipController.item").Split(' ')[^1]);
     }

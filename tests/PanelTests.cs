@@ -18,14 +18,13 @@ public class PanelTests
         Assert.Equal("[axe]", game.Shown("UI/InventoryCanvas/Inventory/slot2.0/Icon"));
         game.Run("send UI ChangeBtnLayer 1");
         Assert.Equal("\"Craft\"", game.Shown("UI/CraftTab/Title"));
-        Assert.DoesNotContain("UI/EquipCanvas", game.Run("show"));
+        Assert.DoesNotContain("UI/InventoryCanvas/EquipCanvas", game.Run("show"));
         Assert.Equal("(75.00, 63.00)", game.Get("CraftButton RectTransform.sizeDelta"));
         game.Run("send UI ChangeBtnLayer 0");
-        Assert.Contains("UI/EquipCanvas/Weapon", game.Run("show"));
+        Assert.Contains("UI/InventoryCanvas/EquipCanvas/Weapon", game.Run("show"));
         game.Run("key I");
         string closed = game.Run("show");
         Assert.DoesNotContain("UI/InventoryCanvas", closed);
-        Assert.DoesNotContain("UI/EquipCanvas", closed);
         game.Run("send UI MapButt");
         Assert.Contains("UI/Map/MapImage", game.Run("show"));
         game.Run("send UI MapButt");
@@ -45,6 +44,7 @@ public class PanelTests
         Assert.Equal(food, game.Number("Player PlayerController.currHungry"));
         game.Run("send UI CloseLayer\nwait 1");
         Assert.True(game.Number("Player PlayerController.currHungry") < food);
+        Assert.DoesNotContain("EquipCanvas", game.Run("show"));
 
         game.Run("send UI SaveBtn");
         Assert.Equal("\"Saving is locked\"", game.Shown("UI/SaveLock/Label"));
