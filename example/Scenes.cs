@@ -126,6 +126,7 @@ public static class Scenes
 
         p.pickup = Make("Pickup", null, true);
         AddImage(p.pickup);
+        p.pickup.AddComponent<Destroy>();
 
         p.arrow = Make("Arrow", null);
         p.arrow.AddComponent<ArrowDistance>();

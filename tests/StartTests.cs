@@ -19,7 +19,11 @@ public class StartTests
     {
         Game game = new Game();
         game.Run(Game.New + "\nkey I");
+        Assert.Contains("UI/MobileControl/Pickup(Clone) [metall]", game.Run("show"));
+        game.Run("send Pickup(Clone) Destro");
         string shown = game.Run("show");
+        Assert.DoesNotContain("Pickup(Clone) [metall]", shown);
+        Assert.Contains("UI/MobileControl/Pickup(Clone) [bonfire]", shown);
         string[] stacks = { "metall", "wood", "stone", "leather", "mithril", "dragon fire" };
         for (int k = 0; k < 6; k++)
         {
