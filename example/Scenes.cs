@@ -247,10 +247,12 @@ public static class Scenes
         GameObject nest = Make("DragonNest", null).At(0, 20, -70);
         GameObject landing = Make("Landing", null).At(50, 0, -60);
         AddBox(landing, new Vector3(0, 1, 0), new Vector3(10, 2, 10), true);
-        GameObject[] waypoints = new GameObject[3];
+        // The dragon's tour from the nest to the landing.
+        Vector3[] tour = { new Vector3(15, 25, -85), new Vector3(30, 25, -90), new Vector3(45, 20, -80) };
+        GameObject[] waypoints = new GameObject[tour.Length];
         for (int i = 0; i < waypoints.Length; i++)
         {
-            waypoints[i] = Make("Waypoint" + (i + 1), null, false, "Waypoint").At(-40 + 40 * i, 25, -90);
+            waypoints[i] = Make("Waypoint" + (i + 1), null, false, "Waypoint").At(tour[i].x, tour[i].y, tour[i].z);
             AddBox(waypoints[i], Vector3.zero, new Vector3(10, 10, 10), true, false);
         }
         GameObject skyDragon = Make("SkyDragon", null).At(0, 60, 0);

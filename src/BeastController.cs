@@ -76,11 +76,12 @@ public class BeastController : MonoBehaviour
         nav = GetComponent<NavMeshAgent>();
         pos = GetComponent<Transform>();
         mesh = GetComponentInChildren<SkinnedMeshRenderer>();
-        // The dragon starts flying toward the first waypoint; this requires PlayerController.Inst
-        // to exist already.
+        // The dragon starts flying toward the first waypoint, whose trigger it turns on; this
+        // requires PlayerController.Inst to exist already.
         if (beastType == 6)
         {
             waypoint = PlayerController.Inst.points[0];
+            waypoint.gameObject.GetComponent<BoxCollider>().enabled = true;
             dragonRotation = waypoint.position - transform.position;
             Debug.Log(dragonRotation);
         }
@@ -318,9 +319,9 @@ public class BeastController : MonoBehaviour
             chaseOn = false;
             if(beastType == 6)
             {
-                // Day, hour and minute of the dragon's death are stored as floats alongside a flag
-                // set to 1.
-                PlayerPrefs.SetFloat("DragonDieD", DateTime.Now.Day);
+                // Day count, hour and minute of the dragon's death are stored as floats alongside a
+                // flag set to 1.
+                PlayerPrefs.SetFloat("DragonDieD", (DateTime.Now - DateTime.MinValue).Days);
                 PlayerPrefs.SetFloat("DragonDieH", DateTime.Now.Hour);
                 PlayerPrefs.SetFloat("DragonDieM", DateTime.Now.Minute);
                 PlayerPrefs.SetInt("DragonDie", 1);
@@ -451,12 +452,12 @@ public class BeastController : MonoBehaviour
         nav.updateRotation = true;
         anim.SetBool("Walk", false);
         anim.SetBool("Run", true);
-        // These destX and destZ values are overwritten by RandomValues inside RandomMove.
+        // Runs 40 units on each axis away from the player.
         if (playerPos.position.x < pos.position.x) destX = 40;
         else destX = -40;
-        if (playerPos.position.z > pos.position.z) destZ = 40;
+        if (playerPos.position.z < pos.position.z) destZ = 40;
         else destZ = -40;
-        RandomMove();
+        nav.SetDestination(new Vector3(pos.position.x + destX, pos.position.y, pos.position.z + destZ));
     }
 
     void Run()
@@ -527,9 +528,10 @@ public class BeastController : MonoBehaviour
         {
             RandomValues();
 
-            while (!nav.isOnNavMesh)
+            // Off the nav mesh no destination can be set; the next frame tries again.
+            if (!nav.isOnNavMesh)
             {
-                RandomValues();
+                return;
             }
 
             nav.SetDestination(destination);
@@ -563,9 +565,8 @@ public class BeastController : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        // FindGameObjectWithTag returns a single object, so only that tagged object counts as a
-        // waypoint hit.
-        if (other.gameObject == GameObject.FindGameObjectWithTag("Waypoint"))
+        // Any object tagged Waypoint counts; only the target waypoint's collider is enabled.
+        if (other.gameObject.CompareTag("Waypoint"))
         {
             Debug.Log(other.gameObject.name);
             if (!isGoToSpawn)
@@ -607,6 +608,8 @@ public class BeastController : MonoBehaviour
             else
             {
                 wayPointId = 0;
+                // After the last waypoint the dragon heads for the spawn platform.
+                isGoToSpawn = true;
                 PlayerController.Inst.points[PlayerController.Inst.points.Length - 1].gameObject.GetComponent<BoxCollider>().enabled = false;
             }
 
@@ -623,13 +626,15 @@ public class BeastController : MonoBehaviour
             isHitWaypoint = false;
             Debug.Log(isHitWaypoint);
         }
-        isGoToSpawn = true;
-        isHitWaypoint = false;
-        waypoint = PlayerController.Inst.spawnPlatforms[0];
-        dragonRotation = waypoint.position - transform.position;
-        foreach (Transform point in PlayerController.Inst.points)
+        if (isGoToSpawn)
         {
-            point.gameObject.GetComponent<BoxCollider>().enabled = false;
+            isHitWaypoint = false;
+            waypoint = PlayerController.Inst.spawnPlatforms[0];
+            dragonRotation = waypoint.position - transform.position;
+            foreach (Transform point in PlayerController.Inst.points)
+            {
+                point.gameObject.GetComponent<BoxCollider>().enabled = false;
+            }
         }
     }
 

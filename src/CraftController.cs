@@ -120,9 +120,9 @@ public class CraftController : MonoBehaviour {
 
 	public void MakingMeat() {
 		for (int i = 0; i < inventory.Item.Count; i++) {
-			// The raw meat is removed before MakingButt runs, so it is lost if crafting is then
-			// refused.
-			if (inventory.Item[i].itemName == "raw meat" && playTroller.isReadyToCook == true) {
+			// The raw meat is removed before MakingButt runs, and only while no craft is running:
+			// grilled meat needs no materials and the meat's slot is free, so crafting goes ahead.
+			if (inventory.Item[i].itemName == "raw meat" && playTroller.isReadyToCook == true && make == false) {
 				inventory.Item[i] = new Item();
 				// Recipe 13 is database item 22.
 				MakingButt (13);
@@ -223,11 +223,11 @@ public class CraftController : MonoBehaviour {
 	}
 
 	private void AddItem(int id) {
+		Making (id);
 		if ((woodEx == true) && (metallEx == true) && (stoneEx == true) && (leatherEx == true) && (mithrilEx == true)
 		   && (dragonfireEx == true) ) {
 
-			// Slots were found at click time; the inventory may have changed during the wait, and
-			// this code does not check for that.
+			// Slots are found again now, as the inventory may have changed during the wait.
 			inventory.Item [woodId].itemValue -= woodNeed;
 			inventory.Item [stoneId].itemValue -= stoneNeed;
 			inventory.Item [metallId].itemValue -= metallNeed;

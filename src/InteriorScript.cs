@@ -30,4 +30,10 @@ public class InteriorScript : MonoBehaviour {
 
 	}
 
+	void OnTriggerExit(Collider col)
+	{
+		// Moved off, the part stands nowhere allowed until OnTriggerStay finds IntAdd or FloorBase again.
+		isPosToBuild = false;
+	}
+
 }

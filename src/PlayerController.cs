@@ -163,11 +163,12 @@ public class PlayerController: MonoBehaviour {
 				}
 			} else {
 				// When the countdown runs out, everything is reset to a full timerTime and the
-				// next dragon is spawned. The timer stays active, but it only counts down again
-				// once dragonDie is set true.
+				// next dragon is spawned. The timer goes idle, so the next death reads the stored
+				// time again and counts down from it.
 				incSec = 0;
 				timecount = timerTime;
 				dragonDie = false;
+				timerActive = false;
 				timerText.text = "Kill the dragon";
 				starttime = timerTime;
 				SpawnDragon ();
@@ -185,19 +186,19 @@ public class PlayerController: MonoBehaviour {
 		PlayerPrefs.SetInt ("DragonDie", 0);
 	}
 	/// <summary>
-	/// Only day of month, hour and minute are stored, so the elapsed time has one-minute
+	/// Only the day count, hour and minute are stored, so the elapsed time has one-minute
 	/// resolution.
 	/// </summary>
 	private void SetUserTime(){
 		Debug.Log ("SetUserTime");
-		PlayerPrefs.SetFloat ("DragonDieD", System.DateTime.Now.Day);
+		PlayerPrefs.SetFloat ("DragonDieD", (System.DateTime.Now - System.DateTime.MinValue).Days);
 		PlayerPrefs.SetFloat ("DragonDieH", System.DateTime.Now.Hour);
 		PlayerPrefs.SetFloat ("DragonDieM", System.DateTime.Now.Minute);
 	}
 	/// <summary>
 	/// Turns the stored pause moment and the current clock into seconds and keeps the gap in
-	/// difTime. Day 3 at 10:15 gives 3*86400 + 10*3600 + 15*60 = 296100. With no stored key,
-	/// difTime keeps its previous value.
+	/// difTime. The days between them count 86400 each, so stored 10:15 and now 10:20 of the
+	/// next day give 86400 + 300 = 86700. With no stored key, difTime keeps its previous value.
 	/// </summary>
 	private void GetUserTime()
 	{
@@ -206,8 +207,8 @@ public class PlayerController: MonoBehaviour {
 			d = PlayerPrefs.GetFloat("DragonDieD");
 			h = PlayerPrefs.GetFloat("DragonDieH");
 			m = PlayerPrefs.GetFloat("DragonDieM");
-			starttime = d * 86400 + h * 3600 + m * 60;
-			currenttime = DateTime.Now.Day * 86400+DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60;
+			starttime = h * 3600 + m * 60;
+			currenttime = ((DateTime.Now - DateTime.MinValue).Days - d) * 86400+DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60;
 			difTime = currenttime - starttime;
 
 			starttime = timerTime - difTime;
@@ -1314,7 +1315,7 @@ public class PlayerController: MonoBehaviour {
 	private void buildColor(int i,int j){
 		instMeshRender.sharedMaterial = floorMats [i];
 		if (instMeshRender.sharedMaterials.Length>1) {
-			instMeshRender.materials[0] = floorMats [i];
+			instMeshRender.sharedMaterials = new Material[] { floorMats [i], floorMats [j] };
 		}
 	}
 
@@ -1331,7 +1332,7 @@ public class PlayerController: MonoBehaviour {
 	private void getStartMaterial(){
 		instMeshRender.sharedMaterial = baseMaterial;
 		if (instMeshRender.sharedMaterials.Length>1) {
-			instMeshRender.sharedMaterials [1] = baseMaterial2;
+			instMeshRender.sharedMaterials = new Material[] { baseMaterial, baseMaterial2 };
 		}
 	}
 

@@ -24,11 +24,16 @@ public class SpawnController : MonoBehaviour {
         spawnerPos = GetComponent<Transform>();
 	}
 	
+	void Update ()
+    {
+        // Key presses are read per frame; a fixed step may miss one or see it twice.
+        if (Input.GetKeyDown(KeyCode.C)) Spawn();
+    }
+
 	void FixedUpdate ()
     {
         playerDistance = Vector3.Distance(playerPos.position, transform.position);
         beastCount = GameObject.FindGameObjectsWithTag("Beast").Length;
-        if (Input.GetKeyDown(KeyCode.C)) Spawn();
         // Spawned prefabs must carry the "Beast" tag, or the count never grows and attempts repeat
         // every step.
         if (beastCount < MaxBeast)

@@ -275,7 +275,6 @@ public class UIController : MonoBehaviour {
 		inventory.UIOpen = false;
 		playTroller.anim.speed = 1;
 	    playTroller.takenWeaponType();
-        inventory.selecteditem = false;
         canvasLayers[0].enabled = false;
         canvasLayers[3].enabled = false;
         Layers[x].SetActive(false);
@@ -283,7 +282,7 @@ public class UIController : MonoBehaviour {
         if (inventory.selecteditem)
         {
             inventory.Slots[inventory.selecteditemId].GetComponent<Image>().sprite = Resources.Load<Sprite>(inventory.inactiveslot);
-            inventory.Slots[inventory.selecteditemId].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>(inventory.inactiveslot);
+            inventory.Slots[inventory.selecteditemId].transform.GetChild(0).GetComponent<Image>().sprite = inventory.Item[inventory.selecteditemId].itemIcon;
             inventory.selecteditem = !inventory.selecteditem;
         }
     }

@@ -19,7 +19,7 @@ public class WeaponHit : MonoBehaviour {
     {
 	}
 
-    void OnColliderEnter(Collider col)
+    void OnTriggerEnter(Collider col)
     {
         // FindGameObjectWithTag returns a single object, so only that one "Beast" matches, and
         // only while the weapon mesh is visible.
@@ -27,7 +27,7 @@ public class WeaponHit : MonoBehaviour {
             Debug.Log("InEnemy");
     }
 
-    void OnColliderExit(Collider col)
+    void OnTriggerExit(Collider col)
     {
         if (col.gameObject == GameObject.FindGameObjectWithTag("Beast") && mesh.enabled)
             Debug.Log("OutEnemy");

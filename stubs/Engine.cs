@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static List<NavMeshAgent> agents = new List<NavMeshAgent>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<Object> destroyQueue = new List<Object>();
-        internal static HashSet<long> touching = new HashSet<long>();
+        internal static Dictionary<long, (Collider, Collider)> touching = new Dictionary<long, (Collider, Collider)>();
         internal static int? pendingLevel;
         internal static double realTime;
         private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();

@@ -155,7 +155,8 @@ namespace UnityEngine
             return axis >= 0 && tEnter > 0 && tEnter <= tExit;
         }
 
-        /// <summary>Moves bodies and agents, then sends trigger and collision messages for overlapping boxes.</summary>
+        /// <summary>Moves bodies and agents, then sends trigger and collision messages for overlapping boxes, and
+        /// OnTriggerExit for a trigger pair that no longer overlaps.</summary>
         internal static void Step()
         {
             foreach (Rigidbody body in Engine.bodies.ToArray())
@@ -168,7 +169,7 @@ namespace UnityEngine
 
             List<Collider> live = new List<Collider>();
             foreach (Collider c in Engine.colliders) if (c.Live) live.Add(c);
-            HashSet<long> now = new HashSet<long>();
+            Dictionary<long, (Collider, Collider)> now = new Dictionary<long, (Collider, Collider)>();
             List<(Collider, Collider, bool)> events = new List<(Collider, Collider, bool)>();
             for (int i = 0; i < live.Count; i++)
             {
@@ -182,9 +183,16 @@ namespace UnityEngine
                     if (!b.Bounds(out Vector3 bMin, out Vector3 bMax)) continue;
                     if (aMax.x <= bMin.x || bMax.x <= aMin.x || aMax.y <= bMin.y || bMax.y <= aMin.y || aMax.z <= bMin.z || bMax.z <= aMin.z) continue;
                     long key = ((long)Math.Min(a.id, b.id) << 32) | (uint)Math.Max(a.id, b.id);
-                    now.Add(key);
-                    events.Add((a, b, !Engine.touching.Contains(key)));
+                    now[key] = (a, b);
+                    events.Add((a, b, !Engine.touching.ContainsKey(key)));
                 }
+            }
+            foreach (KeyValuePair<long, (Collider, Collider)> pair in Engine.touching)
+            {
+                (Collider a, Collider b) = pair.Value;
+                if (now.ContainsKey(pair.Key) || !(a.isTrigger || b.isTrigger)) continue;
+                Send(a, b, "OnTriggerExit", b);
+                Send(b, a, "OnTriggerExit", a);
             }
             Engine.touching = now;
             foreach ((Collider a, Collider b, bool first) in events)

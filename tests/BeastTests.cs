@@ -9,6 +9,21 @@ public class BeastTests
         return Engine.SceneObjects.Count(o => o.name == name && o.activeInHierarchy);
     }
 
+    /// <summary>Six sword swings at the landed dragon; its countdown starts.</summary>
+    private static void KillDragon(Game game)
+    {
+        game.Run("go Dragon(Clone) 4");
+        for (int i = 0; i < 6; i++) game.Run("send Player ShowAttack");
+        Assert.Equal("True", game.Get("Dragon(Clone) BeastController.dead"));
+        game.Run("wait 1");
+        Assert.Equal("\"next dragon at 00:08\"", game.Shown("UI/TimerText"));
+    }
+
+    private static Vector3 Position(string name)
+    {
+        return Engine.SceneObjects.First(o => o.name == name).transform.position;
+    }
+
     [Fact]
     public void J17_WolfRoarsThenChasesAndBitesDeerRunsSpawnerRefills()
     {
@@ -19,7 +34,11 @@ public class BeastTests
         game.Run("go Wolf 8\nwait 4");
         Assert.InRange(game.Number("Player PlayerController.currHp"), 84, 88);
 
-        game.Run("go Deer 15\nwait 0.5");
+        game.Run("go Deer 15");
+        Vector3 player = Position("Player"), deer = Position("Deer");
+        game.Run("wait 0.5");
+        Vector3 fled = Position("Deer") - deer;
+        Assert.True(fled.x * (deer.x - player.x) > 0 && fled.z * (deer.z - player.z) > 0);
         Assert.Contains("Run: True", game.Run("get Deer Animator.parameters"));
         Assert.Equal("5", game.Get("Deer NavMeshAgent.speed"));
         Assert.True(game.Number("Deer BeastController.distance") > 15);
@@ -46,7 +65,9 @@ public class BeastTests
     public void J18_DragonLandsBreathesFireDiesAndReturns()
     {
         Game game = Game.Armed("slot3.0", 1);
-        game.Run("wait 9");
+        // It tours the waypoints in order, then lands.
+        string flight = game.Run("wait 9");
+        Assert.InRange(flight.IndexOf("Waypoint2"), 0, flight.IndexOf("Waypoint3"));
         Assert.Equal("True", game.Get("Dragon(Clone) NavMeshAgent.enabled"));
         game.Run("go Dragon(Clone) 15\nwait 2.6");
         GameObject fireball = Engine.SceneObjects.Single(o => o.name == "Fireball(Clone)");
@@ -56,11 +77,7 @@ public class BeastTests
         Assert.True(Vector3.Distance(start, fireball.transform.position) > 10);
         game.Run("wait 6");
         Assert.True(fireball == null);
-        game.Run("go Dragon(Clone) 4");
-        for (int i = 0; i < 6; i++) game.Run("send Player ShowAttack");
-        Assert.Equal("True", game.Get("Dragon(Clone) BeastController.dead"));
-        game.Run("wait 1");
-        Assert.Equal("\"next dragon at 00:08\"", game.Shown("UI/TimerText"));
+        KillDragon(game);
         // Continue runs the killed dragon's countdown again; dragons are not saved.
         game.Run("send UI SavePress\nsend UI MenuPress\nwait 1\nsend Menu LoadGame\nwait 1.5");
         Assert.Equal("\"next dragon at 00:08\"", game.Shown("UI/TimerText"));
@@ -69,8 +86,13 @@ public class BeastTests
         game.Run("wait 6");
         Assert.Equal("\"Kill the dragon\"", game.Shown("UI/TimerText"));
         Assert.Equal("300", game.Get("Dragon(Clone) BeastController.currHp"));
+        // Two minutes away (the stored pause moment set back), and the next kill still counts down.
+        game.Run("pause on");
+        PlayerPrefs.SetFloat("DragonDieM", PlayerPrefs.GetFloat("DragonDieM") - 2);
+        game.Run("pause off\nwait 9");
+        KillDragon(game);
         // A live dragon comes back at once.
-        game.Run("send UI MenuPress\nwait 1\nsend Menu NewGame\nwait 1");
+        game.Run("wait 9\nsend UI MenuPress\nwait 1\nsend Menu NewGame\nwait 1");
         Assert.Equal(1, Count("Dragon(Clone)"));
     }
 }

@@ -44,6 +44,9 @@ public class CraftBuildTests
         game.Run("key I\nkey O\ngo Bonfire(Clone) 1\nsend Database MakingMeat\nwait 1\nkey I");
         Assert.Equal("[grilled meat]", game.Shown(Game.Slots + "slot1.2/Icon"));
         Assert.Equal("[raw meat]", game.Shown(Game.Slots + "slot1.3/Icon"));
+        // While another craft runs, cooking keeps the raw meat.
+        game.Run("key I\nsend Database MakingButt 0\nsend Database MakingMeat\nwait 1\nkey I");
+        Assert.Equal("[raw meat]", game.Shown(Game.Slots + "slot1.3/Icon"));
     }
 
     [Fact]

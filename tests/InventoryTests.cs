@@ -18,6 +18,10 @@ public class InventoryTests
         Assert.DoesNotContain("UI/FastInfo", game.Run("show"));
         game.Run("click slot3.0");
         Assert.Equal("False", game.Get("Inventory InventoryController.selecteditem"));
+        // Closing the inventory drops a pick and shows its slot unselected, icon kept.
+        game.Run("click slot2.1\nkey I\nkey I");
+        Assert.Equal("[inactive_icon_field]", game.Shown(Game.Slots + "slot2.1"));
+        Assert.Equal("[axe]", game.Shown(Game.Slots + "slot2.1/Icon"));
     }
 
     [Fact]
