@@ -125,7 +125,7 @@ public class InventoryController : MonoBehaviour {
 		active_color = new Color (255, 255, 255, 200f / 255f);
 
 		fastInfo = GameObject.FindGameObjectWithTag ("FastInfo").transform.GetChild (0).GetComponent<Text> ();
-		fastInfoField = GameObject.FindGameObjectWithTag ("FastInfo").gameObject;
+		fastInfoField = GameObject.FindGameObjectWithTag ("FastInfo");
 		infoX = fastInfoField.GetComponent<RectTransform>().localPosition.x;
 		infoY = fastInfoField.GetComponent<RectTransform>().localPosition.y;
 
@@ -162,7 +162,7 @@ public class InventoryController : MonoBehaviour {
         {
             for (int i = 0; i < 4; i++)
             {
-                GameObject slot = (GameObject)Instantiate(slots);
+                GameObject slot = Instantiate(slots);
                 slot.GetComponent<SlotScript>().slotNumber = count;
 
                 Slots.Add(slot);
@@ -239,13 +239,13 @@ public class InventoryController : MonoBehaviour {
 			if(database.items[i].itemId == id)
 			{
 				Item item = database.GetItem(i);
-					GameObject pickup = GameObject.Instantiate(upItemPrefab) as GameObject;
+					GameObject pickup = Instantiate(upItemPrefab);
 					pickup.transform.SetParent(MobileControl.transform);
 					// The pickup popup appears at the centre of the screen for every item added,
 					// whether it stacks or not.
 					pickup.transform.position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 
-					pickup.gameObject.GetComponent<Image>().sprite = item.itemIcon;
+					pickup.GetComponent<Image>().sprite = item.itemIcon;
 
 				// Ammo, craft and food items stack. Everything else takes its own empty slot.
 				if (item.itemType == global::Item.ItemType.Amo || database.items[i].itemType == global::Item.ItemType.Craft || database.items[i].itemType == global::Item.ItemType.Food)

@@ -59,7 +59,7 @@ public class Item {
 		itemType = type;
 		// The icon sprite is loaded from Resources by the item's name, so the names must match
 		// sprite asset names.
-		itemIcon = Resources.Load<Sprite> (""+ name);
+		itemIcon = Resources.Load<Sprite> (name);
 		wood = woodPrice;
 		stone = stonePrice;
 		leather = leatherPrice;

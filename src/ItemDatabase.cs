@@ -75,8 +75,7 @@ public class ItemDatabase : MonoBehaviour {
 	{
 		if(id >= 0 && id < items.Count)
 		{
-			Item item = new Item (items [id].itemName, items [id].itemId, items [id].itemFastId, items [id].itemTypeId, items [id].itemDesc, items [id].itemPower, items [id].itemDur, items [id].itemWarm, items [id].itemValue, items [id].itemType, items [id].wood, items [id].stone, items [id].metall, items [id].leather, items [id].mithril, items [id].dragonfire);
-			return item;
+			return new Item (items [id].itemName, items [id].itemId, items [id].itemFastId, items [id].itemTypeId, items [id].itemDesc, items [id].itemPower, items [id].itemDur, items [id].itemWarm, items [id].itemValue, items [id].itemType, items [id].wood, items [id].stone, items [id].metall, items [id].leather, items [id].mithril, items [id].dragonfire);
 		}
 
 		return null;

@@ -26,7 +26,7 @@ public class ItemDestroy : MonoBehaviour , IPointerClickHandler {
 
 
 		// Items 0 and 4, the axe and the pick, can never be thrown away.
-		if((troller.selecteditem || troller.equipItemSelected) && !(troller.dragItem.itemId == 0) && !(troller.dragItem.itemId == 4))
+		if((troller.selecteditem || troller.equipItemSelected) && troller.dragItem.itemId != 0 && troller.dragItem.itemId != 4)
 		{
             // itemFastId runs from 1 to 4, and 0 means not bound to a fast slot, hence the minus
             // 1.
@@ -62,8 +62,7 @@ public class ItemDestroy : MonoBehaviour , IPointerClickHandler {
 				troller.Slots[troller.selecteditemId].GetComponent<Image>().sprite = Resources.Load<Sprite>(troller.inactiveslot);
 				troller.Slots[troller.selecteditemId].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>(troller.inactiveslot);
 
-				// This always sets it to false, since the branch runs only when it is true.
-				troller.selecteditem = !troller.selecteditem;
+				troller.selecteditem = false;
 			}
 		
 

@@ -283,12 +283,11 @@ public class PlayerController: MonoBehaviour {
 			}
 			LoadInventory ();
 			TakeBuildingEvent ();
-			Vector3 playerPos = new Vector3 (PlayerPrefs.GetFloat ("playerPos.x"), PlayerPrefs.GetFloat ("playerPos.y"), PlayerPrefs.GetFloat ("playerPos.z"));		
-			transform.position = playerPos;
+			transform.position = new Vector3 (PlayerPrefs.GetFloat ("playerPos.x"), PlayerPrefs.GetFloat ("playerPos.y"), PlayerPrefs.GetFloat ("playerPos.z"));
 		}
 		// The first snow effect is spawned after the player position is restored, so it starts
 		// above the loaded position.
-		GameObject instSnow = (GameObject)Instantiate (snowFab);
+		GameObject instSnow = Instantiate (snowFab);
 		instSnow.transform.position = transform.position + Vector3.up*20;
 		equippedItems [0].TakeEvent ();
 		takenWeaponType ();
@@ -354,7 +353,7 @@ public class PlayerController: MonoBehaviour {
 	}
 	IEnumerator snowCoroutine(){
 		yield return new WaitForSeconds (0.1f);
-		GameObject instSnow = (GameObject)Instantiate (snowFab);
+		GameObject instSnow = Instantiate (snowFab);
 		instSnow.transform.position = transform.position + Vector3.up*15;
 	}
 
@@ -730,7 +729,7 @@ public class PlayerController: MonoBehaviour {
 				StartCoroutine (ArroBowActive ());
 				playerHands.PlayOneShot (handsAudio [3]);
 
-				GameObject instantiatedArrow = (GameObject)(Instantiate (ArrowPrefab, arrowPos.position, arrowPos.rotation));
+				GameObject instantiatedArrow = Instantiate (ArrowPrefab, arrowPos.position, arrowPos.rotation);
 
 				instantiatedArrow.GetComponent<Rigidbody> ().AddForce (Camera.main.transform.forward * 1500);
 				// Ammo id 21 adds 20 to the bow's itemPower.
@@ -753,7 +752,7 @@ public class PlayerController: MonoBehaviour {
 				crossInBow.SetActive (false);
 				StartCoroutine (ArroBowActive ());
 				playerHands.PlayOneShot (handsAudio [3]);
-				GameObject instantiatedArrow = (GameObject)(Instantiate (ArrowPrefab, arrowPosForBow.position, arrowPosForBow.rotation));			
+				GameObject instantiatedArrow = Instantiate (ArrowPrefab, arrowPosForBow.position, arrowPosForBow.rotation);			
 				instantiatedArrow.GetComponent<Rigidbody> ().AddForce (Camera.main.transform.forward * 1500);
 				if (equippedItems [7].item.itemId == 21) {
 					instantiatedArrow.GetComponent<ArrowDistance> ().Damage = equippedItems [0].item.itemPower+20;
@@ -1023,7 +1022,6 @@ public class PlayerController: MonoBehaviour {
 						hitObject = hit.collider.gameObject;
 
 						isBuildThis = true;
-						var toPos = Quaternion.LookRotation (hit.normal);
 						if (offHand.itemId == 24) {
 							instObject.transform.rotation = hit.collider.transform.rotation;			
 							instObject.transform.position = hit.collider.transform.position;		
@@ -1038,7 +1036,6 @@ public class PlayerController: MonoBehaviour {
 						buildColor (4, 0);
 					} else {
 						isBuildThis = false;
-						var toPos = Quaternion.LookRotation (hit.normal);
 						instObject.transform.position = hit.point;
 						buildColor (5, 0);
 					}	
@@ -1051,7 +1048,6 @@ public class PlayerController: MonoBehaviour {
 					if (hit.collider.gameObject.tag == "BaseAdd") {
 						hitObject = hit.collider.gameObject;
 
-						var toPos = Quaternion.LookRotation (hit.normal);
 						instObject.transform.rotation = hit.collider.transform.rotation;		
 						instObject.transform.position = hit.collider.transform.position;		
 						isBuildThis = true;
@@ -1059,8 +1055,7 @@ public class PlayerController: MonoBehaviour {
 					} else if (hit.collider.gameObject.tag == "Floor") {
 
 
-						var toPos = Quaternion.LookRotation (hit.normal);
-						instObject.transform.rotation = toPos;
+						instObject.transform.rotation = Quaternion.LookRotation (hit.normal);
 
 						instObject.transform.position = hit.point;
 						// The surface angle decides validity: pitch below 280 degrees is accepted
@@ -1077,8 +1072,7 @@ public class PlayerController: MonoBehaviour {
 						}
 					} else {
 						isBuildThis = false;
-						var toPos = Quaternion.LookRotation (hit.normal);
-						instObject.transform.rotation = toPos;
+						instObject.transform.rotation = Quaternion.LookRotation (hit.normal);
 		
 						instObject.transform.position = hit.point;
 						buildColor (2, 0);
@@ -1088,8 +1082,7 @@ public class PlayerController: MonoBehaviour {
 					isBuildThis = true;
 					addBuildTypeId = 6;
 					if (hit.collider.gameObject.tag == "Floor" || hit.collider.gameObject.tag == "Platform") {
-						var toPos = Quaternion.LookRotation (hit.normal);
-						instObject.transform.rotation = toPos;
+						instObject.transform.rotation = Quaternion.LookRotation (hit.normal);
 
 						instObject.transform.position = hit.point;
 						if (instObject.transform.eulerAngles.x < 280f) {
@@ -1103,8 +1096,7 @@ public class PlayerController: MonoBehaviour {
 						}
 					} else {
 						isBuildThis = false;
-						var toPos = Quaternion.LookRotation (hit.normal);
-						instObject.transform.rotation = toPos;
+						instObject.transform.rotation = Quaternion.LookRotation (hit.normal);
 
 						instObject.transform.position = hit.point;
 						buildColor (2, 0);
@@ -1115,14 +1107,12 @@ public class PlayerController: MonoBehaviour {
 					addBuildTypeId = 3;
 					if (hit.collider.gameObject.tag == "Roof") {
 						hitObject = hit.collider.gameObject;
-						var toPos = Quaternion.LookRotation (hit.normal);
 						instObject.transform.rotation = hit.collider.transform.rotation;		
 						instObject.transform.position = hit.collider.transform.position;	
 
 						isBuildThis = true;
 						buildColor (7,10 );
 					} else {
-						var toPos = Quaternion.LookRotation (hit.normal);
 						instObject.transform.position = cameraPoint.transform.position + hit.normal;
 						instObject.transform.rotation = instObjRotation;
 						isBuildThis = false;
@@ -1134,13 +1124,11 @@ public class PlayerController: MonoBehaviour {
 					addBuildTypeId = 4;
 					if (hit.collider.gameObject.tag == "Door") {
 						hitObject = hit.collider.gameObject;
-						var toPos = Quaternion.LookRotation (hit.normal);
 						instObject.transform.rotation = hit.collider.transform.rotation;		
 						instObject.transform.position = hit.collider.transform.position;	
 						buildColor (1, 0);
 						isBuildThis = true;
 					} else {
-						var toPos = Quaternion.LookRotation (hit.normal);
 						instObject.transform.position = hit.point;
 						buildColor (2, 0);
 						isBuildThis = false;
@@ -1186,7 +1174,6 @@ public class PlayerController: MonoBehaviour {
 						instObject.transform.position = hit.point;
 
 					} else {
-						var toPos = Quaternion.LookRotation (hit.normal);
 						instObject.transform.LookAt (gameObject.transform);
 						instObject.transform.position = cameraPoint.transform.position + hit.normal;
 						buildColor (2, 0);
@@ -1199,45 +1186,37 @@ public class PlayerController: MonoBehaviour {
 						RaycastHit hit2;
 						if (Physics.Raycast (hit.point + transform.forward / 4, ray.direction, out hit2, 10)) {
 							if (hit2.collider.gameObject.tag == "Water") {
-								var toPos = Quaternion.LookRotation (hit.normal);
 								instObject.transform.position = hit2.point;
 							   
 							} else {
-								var toPos = Quaternion.LookRotation (hit.normal);
 								instObject.transform.position = hit2.point;
 							}
 						}
 					} else {
-						var toPos = Quaternion.LookRotation (hit.normal);
 						instObject.transform.position = hit.point;
 					}	
 				}else if (hit.collider.gameObject.tag == "BuildPoint") {
 
-					var toPos = Quaternion.LookRotation (hit.normal);
-					instObject.transform.rotation = toPos;
+					instObject.transform.rotation = Quaternion.LookRotation (hit.normal);
 
 					instObject.transform.position = hit.point;
 					Debug.Log ("HitFloor");
 					if (instObject.transform.eulerAngles.x < 280f) {
 						Material mat = instObject.GetComponent<MeshRenderer> ().sharedMaterial;
-						Color emissionColo = Color.green;	
-						mat.SetColor("_EmissionColor", emissionColo);
+						mat.SetColor("_EmissionColor", Color.green);
 					} else if(instObject.transform.eulerAngles.x<330f){
 						
 						Material mat = instObject.GetComponent<MeshRenderer> ().sharedMaterial;
-						Color emissionColo = Color.red;	
-						mat.SetColor("_EmissionColor", emissionColo);
+						mat.SetColor("_EmissionColor", Color.red);
 					}
 					Debug.Log (instObject.transform.rotation.eulerAngles);
 				} 
 				else {
-					var toPos = Quaternion.LookRotation (hit.normal);
-					instObject.transform.rotation = toPos;
+					instObject.transform.rotation = Quaternion.LookRotation (hit.normal);
 					Debug.Log ("notHitFloor");
 					instObject.transform.position = hit.point;
 					Material mat = instObject.GetComponent<MeshRenderer> ().sharedMaterial;
-					Color emissionColo = Color.red;	
-					mat.SetColor("_EmissionColor", emissionColo);
+					mat.SetColor("_EmissionColor", Color.red);
 				}	
 
 			} else {

@@ -172,7 +172,7 @@ public class SlotScript : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
         else
         {
             // This is a swap. The source is cleared, this slot takes the dragged item, then the
-            // source takes this slot's old item. The sprite is copied before line 170 overwrites
+            // source takes this slot's old item. The sprite is copied before the next line overwrites
             // it.
             inventory.Item[inventory.selecteditemId] = new Item();
             inventory.Slots[inventory.selecteditemId].GetComponent<Image>().sprite = Resources.Load<Sprite>(inventory.inactiveslot);

@@ -283,7 +283,7 @@ public class UIController : MonoBehaviour {
         {
             inventory.Slots[inventory.selecteditemId].GetComponent<Image>().sprite = Resources.Load<Sprite>(inventory.inactiveslot);
             inventory.Slots[inventory.selecteditemId].transform.GetChild(0).GetComponent<Image>().sprite = inventory.Item[inventory.selecteditemId].itemIcon;
-            inventory.selecteditem = !inventory.selecteditem;
+            inventory.selecteditem = false;
         }
     }
 
