@@ -4,15 +4,15 @@ public class BackAudio : MonoBehaviour
 {
     AudioSource _audio;
     public AudioClip[] backAudio;
-    int inc_a;
+    int clipIndex;
     bool change;
     // Start is called before the first frame update
     void Start()
     {
-        inc_a = 0;
+        clipIndex = 0;
         _audio = GetComponent<AudioSource>();
         // Requires at least one clip; an empty array throws here.
-        _audio.PlayOneShot(backAudio[inc_a]);
+        _audio.PlayOneShot(backAudio[clipIndex]);
     }
 
     // Update is called once per frame
@@ -21,10 +21,10 @@ public class BackAudio : MonoBehaviour
         if (!_audio.isPlaying) change = true;
         if(change)
         {
-            inc_a++;
+            clipIndex++;
             // Wraps to the first clip after the last, so the playlist loops forever.
-            if (inc_a >= backAudio.Length) inc_a = 0;
-            _audio.PlayOneShot(backAudio[inc_a]);
+            if (clipIndex >= backAudio.Length) clipIndex = 0;
+            _audio.PlayOneShot(backAudio[clipIndex]);
             change = false;
         }
     }

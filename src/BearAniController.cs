@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BearAniController : MonoBehaviour
 {
-    float startTime;
+    float timeSinceRoar;
     public AudioClip roarSound;
     Animator anim;
     float timeRange = 3;
@@ -15,15 +15,15 @@ public class BearAniController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        startTime += Time.deltaTime;
-        if(startTime > timeRange)
+        timeSinceRoar += Time.deltaTime;
+        if(timeSinceRoar > timeRange)
         {
             // The int overload excludes the max, so the next roar comes after 5 to 14 whole
             // seconds.
             timeRange = Random.Range(5, 15);
             anim.SetTrigger("Roar");
             GetComponent<AudioSource>().PlayOneShot(roarSound);
-            startTime = 0;
+            timeSinceRoar = 0;
         }
     }
 }

@@ -67,7 +67,7 @@ public class BeastController : MonoBehaviour
     public float Damage;
     Vector3 targetPos;
     Quaternion normalRotation;
-    bool LoockAudio;
+    bool lookAudio;
     // Start is called before the first frame update
     void Start()
     {
@@ -377,9 +377,9 @@ public class BeastController : MonoBehaviour
             Quaternion looktoPlayer = Quaternion.LookRotation(playerPos.position - transform.position);
             // Turns gradually; a higher rotDamping turns faster.
             transform.rotation = Quaternion.Slerp(transform.rotation, looktoPlayer, Time.deltaTime * rotDamping);
-            if (!LoockAudio)
+            if (!lookAudio)
             {
-                LoockAudio = true;
+                lookAudio = true;
             }
         }
     }
@@ -388,7 +388,7 @@ public class BeastController : MonoBehaviour
 
     void LookAtRandom()
     {
-        LoockAudio = false;
+        lookAudio = false;
 
         randomVectorTime += Time.deltaTime;
         if(randomVectorTime >= randomRange)

@@ -191,10 +191,10 @@ public class EquipController : MonoBehaviour, IPointerClickHandler {
 		{
 			troller.equipItemSelected = true;
 			troller.dragItem = item;
-			foreach(GameObject q in troller.equipSlots)
+			foreach(GameObject equipSlot in troller.equipSlots)
 			{
-				q.GetComponent<Image>().sprite = Resources.Load<Sprite>(troller.inactiveslot);
-                q.GetComponent<Image>().color = troller.inactive_color;
+				equipSlot.GetComponent<Image>().sprite = Resources.Load<Sprite>(troller.inactiveslot);
+                equipSlot.GetComponent<Image>().color = troller.inactive_color;
 			}
 			gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>(troller.activeslot);
             gameObject.GetComponent<Image>().color = troller.active_color;

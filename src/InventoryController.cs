@@ -151,9 +151,9 @@ public class InventoryController : MonoBehaviour {
         equipSlots[6].GetComponent<EquipController>().item.itemType = global::Item.ItemType.Head;
         equipSlots[7].GetComponent<EquipController>().item.itemType = global::Item.ItemType.Amo;
 
-		for (int ist = 0; ist < 4; ist++) {
-            fastSlots[ist] = MInventory.transform.GetChild(ist).gameObject;
-            fastSlots [ist].GetComponent<ShortcutMenu>().fastSlotId = ist + 1;
+		for (int i = 0; i < 4; i++) {
+            fastSlots[i] = MInventory.transform.GetChild(i).gameObject;
+            fastSlots [i].GetComponent<ShortcutMenu>().fastSlotId = i + 1;
 		}
 
 

@@ -39,16 +39,16 @@ public class ItemDestroy : MonoBehaviour , IPointerClickHandler {
 
 			if(troller.equipItemSelected)
 			{
-				foreach(GameObject q in troller.equipSlots)
+				foreach(GameObject equipSlot in troller.equipSlots)
 				{
-					if (q.GetComponent<EquipController> ().item.itemId == troller.dragItem.itemId) {
-						q.GetComponent<Image> ().sprite = Resources.Load<Sprite> (troller.inactiveslot);
-						q.GetComponent<Image> ().color = troller.inactive_color;
-						q.GetComponent<EquipController>().itemImage.enabled = false;
-						q.GetComponent<EquipController>().item = new Item();
+					if (equipSlot.GetComponent<EquipController> ().item.itemId == troller.dragItem.itemId) {
+						equipSlot.GetComponent<Image> ().sprite = Resources.Load<Sprite> (troller.inactiveslot);
+						equipSlot.GetComponent<Image> ().color = troller.inactive_color;
+						equipSlot.GetComponent<EquipController>().itemImage.enabled = false;
+						equipSlot.GetComponent<EquipController>().item = new Item();
 						// The emptied equip slot keeps its type, so it still accepts matching
 						// items.
-						q.GetComponent<EquipController>().item.itemType = troller.dragItem.itemType;
+						equipSlot.GetComponent<EquipController>().item.itemType = troller.dragItem.itemType;
 						troller.dragItem = new Item ();
 						break;
 					}

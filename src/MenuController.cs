@@ -10,9 +10,9 @@ public class MenuController : MonoBehaviour {
 		// A missing "Load" key reads as 0, so a first launch also disables continue.
 		if (PlayerPrefs.GetInt ("Load") == 0) {
 			loadGameB.GetComponent<Button> ().interactable = false;
-			Color colorA1 = loadGameB.transform.GetChild(0).GetComponent<Text>().color;
+			Color labelColor = loadGameB.transform.GetChild(0).GetComponent<Text>().color;
 			// Halves text alpha, keeping its RGB.
-			loadGameB.transform.GetChild(0).GetComponent<Text>().color = new Color(colorA1.r, colorA1.g, colorA1.b, 0.5f);
+			loadGameB.transform.GetChild(0).GetComponent<Text>().color = new Color(labelColor.r, labelColor.g, labelColor.b, 0.5f);
 		} 
 	}
 

@@ -3,20 +3,20 @@ using System.Collections;
 
 public class MoveForward : MonoBehaviour {
 	public float speed;
-	private float starttime;
+	private float elapsedTime;
 
 
 	// Use this for initialization
 	void Start () {
-		starttime = 0;
+		elapsedTime = 0;
 		StartCoroutine (drakeCour ());
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		starttime += Time.deltaTime;
+		elapsedTime += Time.deltaTime;
 		// Movement begins once 0.1 seconds have passed since Start.
-		if (starttime > 0.1f) {
+		if (elapsedTime > 0.1f) {
 			transform.Translate (Vector3.forward * Time.deltaTime * speed);
 		}
 	

@@ -263,7 +263,7 @@ public class PlayerController: MonoBehaviour {
 		offHand = equippedItems [1].item;	
 		StartCoroutine (start_coroutine ());
 		// Load is 1 only after SaveWorld or LoadWorld. Buildings are rebuilt from the building_i
-		// keys (prefab index, then px/py/pz and rx/ry/rz) that SavaPlayerInventory writes.
+		// keys (prefab index, then px/py/pz and rx/ry/rz) that SavePlayerInventory writes.
 		if (PlayerPrefs.GetInt ("Load") == 1) {
 			int buildingCount = PlayerPrefs.GetInt ("building_n", 0);
 			Debug.Log (buildingCount);
@@ -396,8 +396,8 @@ public class PlayerController: MonoBehaviour {
 		// Standing within 2.5 units of any Campfire gives warmth 2 and enables cooking. One fire
 		// is enough, so the search stops there.
 		bonfireWarm = 0;
-		GameObject[] beast = GameObject.FindGameObjectsWithTag ("Campfire");		
-		foreach (GameObject obj in beast) {	
+		GameObject[] campfires = GameObject.FindGameObjectsWithTag ("Campfire");		
+		foreach (GameObject obj in campfires) {	
 			fireDistance = Vector3.Distance (this.gameObject.transform.position, obj.transform.position);
 			if (fireDistance < 2.5f) {
 				bonfireWarm = 2;
@@ -726,7 +726,7 @@ public class PlayerController: MonoBehaviour {
 				
 				crossInBow.SetActive (false);
 				arrowInBow.SetActive (false);
-				StartCoroutine (ArroBowActive ());
+				StartCoroutine (ArrowBowActive ());
 				playerHands.PlayOneShot (handsAudio [3]);
 
 				GameObject instantiatedArrow = Instantiate (ArrowPrefab, arrowPos.position, arrowPos.rotation);
@@ -750,7 +750,7 @@ public class PlayerController: MonoBehaviour {
 			if (troller.takenWeaponId == 3) {
 				arrowInBow.SetActive (false);
 				crossInBow.SetActive (false);
-				StartCoroutine (ArroBowActive ());
+				StartCoroutine (ArrowBowActive ());
 				playerHands.PlayOneShot (handsAudio [3]);
 				GameObject instantiatedArrow = Instantiate (ArrowPrefab, arrowPosForBow.position, arrowPosForBow.rotation);			
 				instantiatedArrow.GetComponent<Rigidbody> ().AddForce (Camera.main.transform.forward * 1500);
@@ -777,7 +777,7 @@ public class PlayerController: MonoBehaviour {
 	/// The crossbow bolt reappears after 0.5 s and the bow arrow after 1 s, so the next shot looks
 	/// loaded.
 	/// </summary>
-	IEnumerator ArroBowActive(){
+	IEnumerator ArrowBowActive(){
 		yield return new WaitForSeconds (0.5f);
 		if (troller.takenWeaponId == 4) {
 			crossInBow.SetActive (true);
@@ -821,11 +821,11 @@ public class PlayerController: MonoBehaviour {
 						// Range with int bounds leaves out the maximum, so a tree gives 1 to 4 of
 						// item 1 each time resHealth reaches 0, then resets to 100 until resCount
 						// runs out.
-						int rC = UnityEngine.Random.Range (1, 5);
+						int woodCount = UnityEngine.Random.Range (1, 5);
 						progressBarDelay = 2.7f;
 
 						hit.collider.gameObject.GetComponent<ResourceController> ().resCount--;
-						for (int i = 0; i < rC; i++) {
+						for (int i = 0; i < woodCount; i++) {
 							troller.AddItem (1);	
 						}
 						hit.collider.gameObject.GetComponent<ResourceController> ().resHealth = 100;
@@ -855,14 +855,14 @@ public class PlayerController: MonoBehaviour {
 						progressBarDelay = 2.7f;
 						// Ore gives 1 to 3 of item 3 plus 0 to 2 of item 2. Mithril gives 1 to 4
 						// of item 3 plus 0 to 2 of item 7.
-						int rC = UnityEngine.Random.Range (1, 4);
-						int rB = UnityEngine.Random.Range (0, 3);
+						int stoneCount = UnityEngine.Random.Range (1, 4);
+						int metallCount = UnityEngine.Random.Range (0, 3);
 
 						hit.collider.gameObject.GetComponent<ResourceController> ().resCount--;
-						for (int i = 0; i < rC; i++) {
+						for (int i = 0; i < stoneCount; i++) {
 							troller.AddItem (3);	
 						}
-						for (int i = 0; i < rB; i++) {
+						for (int i = 0; i < metallCount; i++) {
 							troller.AddItem (2);	
 						}
 						hit.collider.gameObject.GetComponent<ResourceController> ().resHealth = 100;
@@ -886,14 +886,14 @@ public class PlayerController: MonoBehaviour {
 					progressBarFloat.fillAmount = (100 - hit.collider.gameObject.GetComponent<ResourceController> ().resHealth) / 100;
 					if (hit.collider.gameObject.GetComponent<ResourceController> ().resHealth <= 0) {
 						progressBarDelay = 2.7f;
-						int rC = UnityEngine.Random.Range (1, 5);
-						int rB = UnityEngine.Random.Range (0, 3);
+						int stoneCount = UnityEngine.Random.Range (1, 5);
+						int mithrilCount = UnityEngine.Random.Range (0, 3);
 
 						hit.collider.gameObject.GetComponent<ResourceController> ().resCount--;
-						for (int i = 0; i < rC; i++) {
+						for (int i = 0; i < stoneCount; i++) {
 							troller.AddItem (3);	
 						}
-						for (int i = 0; i < rB; i++) {
+						for (int i = 0; i < mithrilCount; i++) {
 							troller.AddItem (7);	
 						}
 						hit.collider.gameObject.GetComponent<ResourceController> ().resHealth = 100;
@@ -1322,7 +1322,7 @@ public class PlayerController: MonoBehaviour {
 		PlayerPrefs.SetFloat ("playerPos.x", transform.position.x);	
 		PlayerPrefs.SetFloat ("playerPos.y", transform.position.y);	
 		PlayerPrefs.SetFloat ("playerPos.z", transform.position.z);	
-		SavaPlayerInventory ();
+		SavePlayerInventory ();
 		PlayerPrefs.SetInt ("Load", 1);
 	}
 
@@ -1331,7 +1331,7 @@ public class PlayerController: MonoBehaviour {
 	/// Keys: value_id/item_id per inventory index, item_id_amo per equip slot (-1 when empty),
 	/// itemeq_id by item id, and building_n followed by building_i with position and euler angles.
 	/// </summary>
-	private void SavaPlayerInventory(){
+	private void SavePlayerInventory(){
 		for (int i = 0; i < troller.Item.Count; i++) {
 			PlayerPrefs.SetInt ("value_id" + i, troller.Item [i].itemValue);	
 			PlayerPrefs.SetInt ("item_id" + i, troller.Item [i].itemId);

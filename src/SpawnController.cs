@@ -17,7 +17,7 @@ public class SpawnController : MonoBehaviour {
     private float randomValueX;
     private float randomValueZ;
 
-    float x = 8;
+    float spawnRange = 8;
     
 	void Start ()
     {
@@ -43,8 +43,8 @@ public class SpawnController : MonoBehaviour {
 
     void Spawn()
     {
-        randomValueX = Random.Range(-x, x);
-        randomValueZ = Random.Range(-x, x);
+        randomValueX = Random.Range(-spawnRange, spawnRange);
+        randomValueZ = Random.Range(-spawnRange, spawnRange);
         // The spawner moves itself within ±8 on X and Z, at height 20, and casts along a random
         // direction. Many rays miss, so one call may spawn nothing.
         spawnerPos.localPosition = new Vector3(randomValueX, 20, randomValueZ);

@@ -160,8 +160,8 @@ public class UIController : MonoBehaviour {
             {
                 int Roll = UnityEngine.Random.Range(0, 5);
                 Roll = rewardRes[Roll];
-                int Amo = UnityEngine.Random.Range(1, 3);
-                for (int j = 0; j < Amo; j++)
+                int amount = UnityEngine.Random.Range(1, 3);
+                for (int j = 0; j < amount; j++)
                 {
                     inventory.AddItem(Roll);
                 }

@@ -12,7 +12,7 @@ public class WorldTests
         Assert.Equal("Roar: True", game.Get("MenuBear Animator.parameters"));
         game.Run("wait 17");
         Assert.InRange(game.Number("MenuBear BearAniController.timeRange"), 5, 14);
-        Assert.True(game.Number("MenuBear BearAniController.startTime") < game.Number("MenuBear BearAniController.timeRange"));
+        Assert.True(game.Number("MenuBear BearAniController.timeSinceRoar") < game.Number("MenuBear BearAniController.timeRange"));
 
         game.Run(Game.New);
         List<string> music = new List<string>();
